@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class QuestFeedbackIcon : MonoBehaviour {
+	public Quest.Object questObjective;
+}
