@@ -114,7 +114,7 @@ public class AccountWait : WaitPanel<AccountWait.Key,AccountState,AccountWaitLin
 			singleton.Activate(Key.LoginSuccess);
 		}
 		else
-		{	errorCodes = response.errors.Keys;
+		{	LinkedWait<AccountState, AccountWaitLinked>.errorCodes = response.errors.Keys;
 			singleton.Activate(Key.LoginFailure);
 		}
 	}
@@ -133,7 +133,7 @@ public class AccountWait : WaitPanel<AccountWait.Key,AccountState,AccountWaitLin
 			LinkedWidget<bool,PurchaseWidget>.ChangeStates(false);
 		}
 		else
-		{	errorCodes = response.errors.Keys;
+		{	LinkedWait<AccountState, AccountWaitLinked>.errorCodes = response.errors.Keys;
 			singleton.Activate(Key.LogoffFailure);
 		}
 	}
@@ -151,7 +151,7 @@ public class AccountWait : WaitPanel<AccountWait.Key,AccountState,AccountWaitLin
 		{	singleton.Activate(pSuccess);
 		}
 		else
-		{	errorCodes = response.errors.Keys;
+		{	LinkedWait<AccountState, AccountWaitLinked>.errorCodes = response.errors.Keys;
 			singleton.Activate(pFailure);
 		}
 	}

@@ -9,5 +9,6 @@ public enum BFlagCondition
 	LTE = 3,
 	LT = 4,
 	EQ = 5,
-	Approx = 6
+	Approx = 6,
+	None = IsSet
 }

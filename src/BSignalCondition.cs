@@ -5,5 +5,6 @@ public enum BSignalCondition
 {
 	Ever = 0,
 	NewerThan = 1,
-	OlderThan = 2
+	OlderThan = 2,
+	Exists = Ever
 }

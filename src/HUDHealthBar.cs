@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Slider split into one fill segment per life step: three on Easy, two on Normal, one on Hard.
+/// Slider split into one fill segment per life step: three on Easy, two on Hard, one on Insane.
 /// </summary>
 public class HUDHealthBar : UISlider
 {
@@ -26,8 +26,8 @@ public class HUDHealthBar : UISlider
         switch (Profile.current.difficulty)
         {
         case Difficulty.Easy: return 3;
-        case Difficulty.Normal: return 2;
-        case Difficulty.Hard: return 1;
+        case Difficulty.Hard: return 2;
+        case Difficulty.Insane: return 1;
         }
         // Reached only for a difficulty value outside the three handled cases.
         throw new System.Exception("Unknown Difficulty");
@@ -50,7 +50,7 @@ public class HUDHealthBar : UISlider
             if (foreground != null)
             {
                 // fullSize is the whole meter; each segment gets fullSize.x / count of it, e.g.
-                // 300 wide on Normal gives 150 each.
+                // 300 wide on Hard gives 150 each.
                 if (fullSize == Vector2.zero) fullSize = foreground.localScale;
                 count = GetCount();
                 float offset = fullSize.x / count;

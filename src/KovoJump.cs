@@ -56,7 +56,7 @@ public class KovoJump : KovoBehaviour
         isLastJumpForced = false;
     }
 
-    public void ForceJump( float upVelocity )
+    public void ForceJump( float upVelocity = 0 )
     {   
         velocity = upVelocity * (isFlipped ? -1 : 1);
         

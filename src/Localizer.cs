@@ -56,7 +56,7 @@ public static class Localizer
 		return string.IsNullOrEmpty(pUsername) || pUsername.StartsWith("JaldaNixGuest", StringComparison.OrdinalIgnoreCase);
 	}
 	
-	public static string FormatUsername(string pUsername, int maxLength)
+	public static string FormatUsername(string pUsername, int maxLength = 16)
 	{
 		string elipsis = "...";
 		// maxLength includes the ellipsis. With maxLength 10, any name over 7 characters becomes

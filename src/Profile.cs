@@ -11,6 +11,7 @@ using Debug = UnityEngine.Debug;
 
 // if this is an autoinitialized Property, rename it with an underscore
 public static class Profile {
+	public static class DifficultyLevel { public const int Easy = Difficulty.Easy, Hard = Difficulty.Hard, Insane = Difficulty.Insane; }
 
 	public static GlobalData globals {
 		get {

@@ -22,7 +22,7 @@ public abstract class WaitPanel<KeyType, DataType, LinkedType, WaitType> : Timed
         public float[] duration;
         DataType[] mData;
 
-        public StateData(float[] pDuration, DataType[] pData)
+        public StateData(float[] pDuration, params DataType[] pData)
         {
             duration = pDuration;
             mData = pData;
