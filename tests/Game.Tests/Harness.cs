@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Plays the engine's scene loader for the tests: a clean scene, data folder and server per test,
+/// objects built with their serialized fields set by name, frames run, and the log read back.
+/// </summary>
+public abstract class Harness : IDisposable
+{
+	public const float DT = 1f / 30f;
+	const BindingFlags ALL = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+	readonly StringWriter mLog = new StringWriter();
+
+	protected Harness()
+	{
+		Console.SetOut(mLog);
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+		foreach (GameObject go in Engine.sObjects.ToArray())
+			if (go != null && go.transform.parent == null) go.DestroyNow();
+		foreach (string name in new[] { "_current", "_globals", "_io" })
+			typeof(Profile).GetField(name, ALL).SetValue(null, null);
+		DialogPanel.top = null;
+		Time.timeScale = 1f;
+		UnlockManager.SetIsPurchased(false, false);
+		TGIAPI.GameServer.Reset();
+		Application.LoadLevel("Test");
+	}
+
+	public virtual void Dispose()
+	{
+		Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+	}
+
+	/// <summary>Everything the game wrote to the console since the test began.</summary>
+	protected string Log { get { return mLog.ToString(); } }
+
+	protected static GameObject Make(string name, GameObject parent = null)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent.transform;
+		return go;
+	}
+
+	/// <summary>Adds T with its serialized fields set (name, value, name, value...) before Awake.</summary>
+	protected static T Add<T>(GameObject go, params object[] fields) where T : Component
+	{
+		bool active = go.active;
+		go.active = false;
+		T c = go.AddComponent<T>();
+		for (int i = 0; i < fields.Length; i += 2) Set(c, (string)fields[i], fields[i + 1]);
+		go.active = active;
+		return c;
+	}
+
+	static FieldInfo Field(Type t, string name)
+	{
+		for (; t != null; t = t.BaseType) {
+			FieldInfo f = t.GetField(name, ALL | BindingFlags.DeclaredOnly);
+			if (f != null) return f;
+		}
+		throw new MissingFieldException(name);
+	}
+
+	protected static void Set(object target, string name, object value)
+	{
+		Type t = target as Type ?? target.GetType();
+		Field(t, name).SetValue(target is Type ? null : target, value);
+	}
+
+	protected static T Get<T>(object target, string name)
+	{
+		Type t = target as Type ?? target.GetType();
+		return (T)Field(t, name).GetValue(target is Type ? null : target);
+	}
+
+	/// <summary>Calls a method of any access, as the engine or a UI message would.</summary>
+	protected static object Call(object target, string name, params object[] args)
+	{
+		Type t = target as Type ?? target.GetType();
+		return t.GetMethod(name, ALL, null, Array.ConvertAll(args, a => a.GetType()), null)
+			.Invoke(target is Type ? null : target, args);
+	}
+
+	protected static void Frames(int count, float dt = DT)
+	{
+		for (int i = 0; i < count; i++) Engine.RunFrame(dt);
+	}
+
+	/// <summary>Runs frames until the condition holds; false when it never does.</summary>
+	protected static bool FramesUntil(Func<bool> done, int max = 3000, float dt = DT)
+	{
+		for (int i = 0; i < max && !done(); i++) Engine.RunFrame(dt);
+		return done();
+	}
+}
