@@ -34,11 +34,12 @@ public class BountyDynamiteLong : PickyBounty
 		float maxZ = (float)(pos.z + maxForward);
 		float minZ = (float)(pos.z - minForward);
 		
-		// Only colliders on layers 8 and 9 are gathered.
+		// Only colliders on layers 8 and 9 are gathered, and only those reaching into the z window
+		// from minForward behind to maxForward ahead of the dynamite.
 		const int layerMask = 1 << 8 | 1 << 9;
 		
 		foreach(Collider C in Physics.OverlapSphere(transform.position, maxForward, layerMask))
-			if(C.bounds.min.z < maxZ || C.bounds.max.z > minZ)
+			if(C.bounds.min.z < maxZ && C.bounds.max.z > minZ)
 			{
 				BustHandler bh = C.gameObject.GetComponent<BustHandler>();
 				if(bh != null)

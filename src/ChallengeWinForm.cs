@@ -122,7 +122,7 @@ public class ChallengeWinForm : ChallengeForm
 			ChallengeWait.SendChallenge(iChallenge, iTarget, null, ChallengeEnd);
 
 			// Each beaten challenge is marked DELETED right after its reply is queued.
-			TGIAPI.instance.PostUpdateMessage(null, iChallenge.GUID, TGIAPI.MessageStatus.DELETED);
+			StartCoroutine(TGIAPI.instance.PostUpdateMessage(null, iChallenge.GUID, TGIAPI.MessageStatus.DELETED));
 		}
 
 		CheevoManager.AddPoints(CheevoType.SubmitChallenge, 1);

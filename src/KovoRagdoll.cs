@@ -49,8 +49,9 @@ public class KovoRagdoll : MonoBehaviour {
         
         poisonPill = false;
         Debug.Log("Respawned");
-        ForEachBehaviour(b => { b.KovoRespawned(); });
+        // The course is rebuilt first: KovoChunkFinder's respawn takes the new first chunk.
         KovoFinder.instance.endlessHandler.Prespawn();
+        ForEachBehaviour(b => { b.KovoRespawned(); });
         
         if(standalone != null) {
             standalone.Respawn();

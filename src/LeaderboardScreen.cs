@@ -128,9 +128,9 @@ public class LeaderboardScreen : ScrollScreen<LeaderboardEntry> {
 
 		int userRank = leaderBoard.user_rank;
 		
-		// In relative view the fetch window starts 50 ranks above the player, e.g. rank 120 gives
-		// offset 69, so the player sits mid-window; ranks up to 50 start at 0.
-		startIndex = (relative && userRank > 50) ? (userRank - 1) - 50 : 0;
+		// In relative view of everyone the fetch window starts 50 ranks above the player, e.g. rank
+		// 120 gives offset 69; ranks up to 50, and friends (the rank is everyone's), start at 0.
+		startIndex = (relative && globals && userRank > 50) ? (userRank - 1) - 50 : 0;
 		
 		LeaderboardWait.GetScores(level, relative, globals, startIndex, MAX_SIZE, Populate);
 	}
@@ -167,8 +167,8 @@ public class LeaderboardScreen : ScrollScreen<LeaderboardEntry> {
 			
 			draggablePanel.recalculateBounds = true;
 			
-			//Move scroll bar
-			scrollBar.scrollValue = relative ? (BustAFriendManager.GetLeaderboard(level).user_rank - 1) % MAX_SIZE / (float)length : 0;
+			//Move scroll bar to the player's row among those fetched
+			scrollBar.scrollValue = relative ? scores.FindIndex(s => s.user_ID.ToString() == Profile.current.thePlayer.userID) / (float)length : 0;
 		}
 	}
 	#endregion

@@ -4,9 +4,9 @@ using UnityEngine;
 /// Utilty class for load and other miscellaneous operations.
 /// </summary>
 public static class LevelManager {
-	public const string MINE = "Subchunks_Mine_SA";
-	public const string ENGINEERING = "Subchunks_Engineering_SA";
-	public const string SPACE = "Subchunks_Space_SA";
+	public const string MINE = "SubChunks_Mine_SA";
+	public const string ENGINEERING = "SubChunks_Engineering_SA";
+	public const string SPACE = "SubChunks_Space_SA";
 	public const string TRANSITION = "SubChunks_Transition_SA";
 	public const string MENU = "MainMenu_SA";
 	public const string FINAL = "Finale_cutscene";

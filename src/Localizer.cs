@@ -330,11 +330,11 @@ public static class Localizer
 		inFile = ResolveResourceName(inFile);
 		TextAsset textAsset = Resources.Load(inFile) as TextAsset;
 		
-		// A missing file logs a warning and retries with the resource named DEFAULT_LANGUAGE.
+		// A missing file logs a warning and retries with DEFAULT_LANGUAGE's file.
 		if (textAsset == null)
 		{
 			Debug.LogWarning( string.Format("Couldn't load requested localization file: '{0}'", inFile) );
-			textAsset = Resources.Load(DEFAULT_LANGUAGE) as TextAsset;
+			textAsset = Resources.Load(ResolveResourceName(DEFAULT_LANGUAGE)) as TextAsset;
 		}
 
 		var reader = new JsonFx.Json.JsonReader(textAsset.text);

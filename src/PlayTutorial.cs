@@ -401,7 +401,7 @@ public class PlayTutorial : DialogPanelWithFadeout {
 		}
 		else if (isModeFirstTime){
 			currentPos=1;
-			StartTutorial();
+			StartTutorial(LevelManager.mode,currentPos);
 		}
 	}
 

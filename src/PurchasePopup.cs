@@ -42,12 +42,14 @@ public class PurchasePopup : DialogPanelWithFadeout
 	
 	void OnBuyNow()
 	{
-		// An override URL skips the login check; when already logged in with no override, nothing
-		// happens.
+		// An override URL skips the login check; a logged-in player reserves the full game, and
+		// ReserveResponse opens the checkout; others log in first.
 		if (GlobalConstants.purchaseOverrideURL!=null)
 			Application.OpenURL(GlobalConstants.purchaseOverrideURL);
 		else if (!LinkedWidget<bool,LoginWidget>.state)
 			loginFormBrowser.OnActivate();
+		else
+			PurchaseWait.Reserve(LORDATIXPurchasing.Codetype.SKU.BNRFULL, ReserveResponse);
 	}
 	
 	void OnEnterSerial()

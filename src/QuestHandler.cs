@@ -47,10 +47,7 @@ public class QuestHandler : KovoBehaviour {
 				} else {
 					Lose(q);
 				}
-				q.Deactivate();
-				
-				activeQuestsByObjective[q.objectiveID].Remove(q);
-				activeQuests.RemoveAt(i);
+				RemoveActive(q);
 			}
 		}
 	}

@@ -103,6 +103,7 @@ public class QuestLog : DialogPanel
     private static QuestLogEntry CreateEntry(GameObject pMaster, uint pIndex, Quest pQuest)
     {
         GameObject sEntry = Instantiate(pMaster) as GameObject;
+        sEntry.SetActiveRecursively(true);
         sEntry.transform.parent = pMaster.transform.parent;
         sEntry.transform.localScale = new Vector3(1f, 1f, 1f);
         sEntry.transform.localPosition = position[pIndex];

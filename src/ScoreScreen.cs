@@ -202,6 +202,12 @@ public class ScoreScreen : DialogPanelWithFadeout
 
             TGIAPI.Friend rFriend = pair.Value;
 
+            // The received challenge this run answered, whose GUID ChallengeWinForm marks DELETED.
+            string sGUID = null;
+            foreach (TGIAPI.Challenge rReceived in BustAFriendManager.receivedChallenges.Values)
+                if (rReceived.fromuser == rFriend.ID && rReceived.score == req)
+                    sGUID = rReceived.GUID;
+
             TGIAPI.Challenge rChallenge = new TGIAPI.Challenge(
                 Profile.current.thePlayer.userID,
                 rFriend.ID,
@@ -211,7 +217,7 @@ public class ScoreScreen : DialogPanelWithFadeout
                 sScore,
                 null,
                 TGIAPI.MessageStatus.UNREAD,
-                null,
+                sGUID,
                 false,
                 0,0
                 );

@@ -74,7 +74,7 @@ public class Skip : MonoBehaviour
         // The old-session logoff runs as a coroutine and is not awaited, so the login below can
         // start before it completes.
         StartCoroutine(FlushLogout());
-        if (!string.IsNullOrEmpty(Profile.globals.lazyLoginProfile))
+        if (!string.IsNullOrEmpty(Profile.globals.lazyLoginProfile) && Profile.globals.lazyLoginProfile != Profile.current.thePlayer.username)
         {
             Profile.LoadProfile(Profile.globals.lazyLoginProfile);
         }

@@ -37,12 +37,24 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Sets the flag of this object and every object below it.</summary>
+		/// <summary>Sets the flag of this object and every object below it; the whole tree's flags are set
+		/// before any script is woken, so a parent's Awake finds its children active, as in Unity.</summary>
 		public void SetActiveRecursively(bool state)
 		{
-			active = state;
+			List<GameObject> changed = new List<GameObject>();
+			SetFlagRecursively(state, changed);
+			foreach (GameObject go in changed)
+				if (state) go.Activate(); else go.Deactivate();
+		}
+
+		void SetFlagRecursively(bool state, List<GameObject> changed)
+		{
+			if (!mDestroyed && mActive != state) {
+				mActive = state;
+				changed.Add(this);
+			}
 			foreach (Transform child in transform.mChildren.ToArray())
-				child.mGameObject.SetActiveRecursively(state);
+				child.mGameObject.SetFlagRecursively(state, changed);
 		}
 
 		public string tag { get { return mTag; } set { mTag = value; } }

@@ -409,7 +409,7 @@ namespace UnityEngine
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
 	}
 
-	/// <summary>What a cast hit. Casts here find nothing, so only hosts fill it.</summary>
+	/// <summary>What a cast hit: the collider and the face normal of its box.</summary>
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
