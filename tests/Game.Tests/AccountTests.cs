@@ -12,9 +12,6 @@ public class AccountTests : Harness
 	public AccountTests()
 	{
 		Profile.globals.isOnline = true;
-		LoginWidget.ChangeStates(false);
-		PurchaseWidget.ChangeStates(false);
-		SocialNetworkWidget<FacebookWidget>.linked = SocialNetworkWidget<KongregateWidget>.linked = SocialNetworkWidget<TwitterWidget>.linked = false;
 		// The account wait panel: its label shows the states; LinkedWait opens and closes it.
 		GameObject panel = Make("Account Wait Panel");
 		mWaitLabel = Add<UILabel>(Make("Label", panel));

@@ -26,9 +26,38 @@ public abstract class Harness : IDisposable
 			typeof(Profile).GetField(name, ALL).SetValue(null, null);
 		DialogPanel.top = null;
 		Time.timeScale = 1f;
+		Physics.gravity = Vector3.down * 9.81f;
+		Get<System.Collections.Generic.HashSet<KeyCode>>(typeof(Input), "sHeld").Clear();
+		Application.sOpenedURLs.Clear();
+		Application.sQuitRequested = false;
 		UnlockManager.SetIsPurchased(false, false);
 		TGIAPI.GameServer.Reset();
+		TGIAPI.instance.session = null;
+		Call(typeof(TGIAPI.instance), "Forget");
+		ResetGame();
 		Application.LoadLevel("Test");
+	}
+
+	/// <summary>What the game keeps in statics across levels, as a fresh start has it.</summary>
+	static void ResetGame()
+	{
+		LevelManager.mode = GameMode.Quest;
+		LevelManager.shouldLoadFinalCutscene = false;
+		Set(typeof(LevelManager), "mCurrentLevelName", null);
+		LoginWidget.state = PurchaseWidget.state = false;
+		SocialNetworkWidget<FacebookWidget>.linked = SocialNetworkWidget<KongregateWidget>.linked = SocialNetworkWidget<TwitterWidget>.linked = false;
+		Set(typeof(Skip), "hasPlayedBefore", false);
+		Set(typeof(Localizer), "textMap", null);
+		Set(typeof(Localizer), "currentLang", null);
+		// The FontMap prefab holds fonts, which are art: its map stands loaded with no entries.
+		Set(typeof(LocalizedFontSet), "langMap", new System.Collections.Generic.Dictionary<string, LocalizedFontSet.LocalizedFontSetList>());
+		foreach (Quest q in QuestManager.questMap.Values) { q.ResetProgressState(); q.isLocked = false; q.SetAllocated(false); }
+		foreach (Cheevo c in CheevoManager.cheevos) if (c is CheevoSingle s) s.counter = 0;
+		Set(typeof(CheevoManager), "enduranceCount", 0);
+		Set(typeof(CheevoManager), "lastQuestCompletionTime", -10000f);
+		Set(typeof(QuestTutorial), "<TutorialActive>k__BackingField", false);
+		// PlayTutorial writes below %appdata%: keep it in the data folder.
+		Environment.SetEnvironmentVariable("appdata", Environment.GetEnvironmentVariable("GAME_DATA_DIR"));
 	}
 
 	public virtual void Dispose()

@@ -6,21 +6,6 @@ using Xunit;
 /// <summary>Issue 9: the main menu and its panels (J11-J18).</summary>
 public class MainMenuTests : Harness
 {
-	public MainMenuTests()
-	{
-		// Statics the menu reads and the harness does not reset.
-		LevelManager.mode = GameMode.Quest;
-		Set(typeof(LevelManager), "mCurrentLevelName", null);
-		PurchaseWidget.state = false;
-		LoginWidget.state = SocialNetworkWidget<FacebookWidget>.linked = SocialNetworkWidget<KongregateWidget>.linked =
-			SocialNetworkWidget<TwitterWidget>.linked = false;
-		foreach (Quest q in QuestManager.questMap.Values) q.ResetProgressState();
-		foreach (Cheevo c in CheevoManager.cheevos) if (c is CheevoSingle single) single.counter = 0;
-		// The font map is a prefab, not here: no language swaps fonts.
-		Set(typeof(LocalizedFontSet), "langMap", new Dictionary<string, LocalizedFontSet.LocalizedFontSetList>());
-		Application.sOpenedURLs.Clear();
-	}
-
 	static T Child<T>(GameObject parent, string name) where T : Component
 	{
 		return Make(name, parent).AddComponent<T>();
@@ -73,7 +58,6 @@ public class MainMenuTests : Harness
 	[Fact]
 	public void Intro_AnyKeySkipsToTheMenuCountingOneSkipAndLaterVisitsSkipAtOnce()
 	{
-		Set(typeof(Skip), "hasPlayedBefore", false);
 		Skip skip = Intro();
 		Frames(2);
 		Assert.True(skip.gameObject.active);
@@ -458,7 +442,6 @@ public class MainMenuTests : Harness
 	/// <summary>The tutorial panel of a run, its web page hidden until it opens.</summary>
 	static PlayTutorial Tutorial(PauseMenu pause)
 	{
-		Environment.SetEnvironmentVariable("appdata", Environment.GetEnvironmentVariable("GAME_DATA_DIR"));
 		GameObject panel = Make("Tutorial"), page = Make("Page", panel), previous = Make("Previous", panel);
 		page.AddComponent<MeshRenderer>().material = new Material();
 		page.active = false;

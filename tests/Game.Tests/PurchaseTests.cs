@@ -11,10 +11,6 @@ public class PurchaseTests : Harness
 	public PurchaseTests()
 	{
 		Profile.globals.isOnline = true;
-		LoginWidget.ChangeStates(false);
-		PurchaseWidget.ChangeStates(false);
-		// The font map is a prefab, not here: no language swaps fonts (SpaceLock's label).
-		Set(typeof(LocalizedFontSet), "langMap", new Dictionary<string, LocalizedFontSet.LocalizedFontSetList>());
 		mWaitLabel = Add<UILabel>(Make("Purchase Wait Label"));
 	}
 

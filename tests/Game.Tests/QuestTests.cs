@@ -13,32 +13,6 @@ public class QuestTests : Harness
 	KovoCollision kovo;
 	QuestHandler handler;
 
-	public QuestTests()
-	{
-		ResetStatics();
-		Set(typeof(LocalizedFontSet), "langMap", new Dictionary<string, LocalizedFontSet.LocalizedFontSetList>());
-	}
-
-	public override void Dispose()
-	{
-		ResetStatics();
-		base.Dispose();
-	}
-
-	/// <summary>What the quests and achievements keep in memory across levels (the harness resets only the
-	/// profile), cleared before and after each test so no other test sees it.</summary>
-	static void ResetStatics()
-	{
-		LevelManager.mode = GameMode.Quest;
-		LevelManager.shouldLoadFinalCutscene = false;
-		Set(typeof(LevelManager), "mCurrentLevelName", null);
-		foreach (Quest q in QuestManager.questMap.Values) { q.ResetProgressState(); q.isLocked = false; q.SetAllocated(false); }
-		foreach (Cheevo c in CheevoManager.cheevos) if (c is CheevoSingle s) s.counter = 0;
-		Set(typeof(CheevoManager), "enduranceCount", 0);
-		Set(typeof(CheevoManager), "lastQuestCompletionTime", -10000f);
-		Set(typeof(QuestTutorial), "<TutorialActive>k__BackingField", false);
-	}
-
 	#region scene
 	/// <summary>The mine level in Quest mode: Kovo tagged Player with the parts KovoFinder finds, and the
 	/// quest feedback, log and dialog.</summary>

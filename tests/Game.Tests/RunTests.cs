@@ -16,16 +16,6 @@ public class RunTests : Harness
 
 	KovoFinder K { get { return KovoFinder.instance; } }
 
-	public override void Dispose()
-	{
-		foreach (KeyCode key in new[] { KeyCode.W, KeyCode.S, KeyCode.A, KeyCode.D, KeyCode.Space, KeyCode.Tab })
-			Engine.HoldKey(key, false);
-		LevelManager.mode = GameMode.Quest;
-		Set(typeof(LevelManager), "mCurrentLevelName", null);
-		Physics.gravity = Vector3.down * 9.81f;
-		base.Dispose();
-	}
-
 	#region scene
 	/// <summary>The mine level as loaded: course chunks (pool IDs), ground, camera, Kovo tagged Player with the
 	/// components KovoFinder finds, and the music manager.</summary>
@@ -35,8 +25,6 @@ public class RunTests : Harness
 		Set(typeof(LevelManager), "mCurrentLevelName", MINE);
 		LevelManager.mode = mode;
 		Profile.current.difficulty = difficulty;
-		// The FontMap prefab is not here: its font map stands loaded, with no entries.
-		Set(typeof(LocalizedFontSet), "langMap", new Dictionary<string, LocalizedFontSet.LocalizedFontSetList>());
 
 		foreach (int id in chunks.Length > 0 ? chunks : new[] { 1000 })
 			Add<TreePooledChunk>(Make("Chunk" + id), "ID", id);

@@ -9,10 +9,6 @@ public class ScoreAndLeaderboardTests : Harness
 {
 	public ScoreAndLeaderboardTests()
 	{
-		// Statics the harness keeps between tests: logged out, not owned, nothing linked.
-		LoginWidget.state = false;
-		PurchaseWidget.state = false;
-		SocialNetworkWidget<FacebookWidget>.linked = SocialNetworkWidget<KongregateWidget>.linked = SocialNetworkWidget<TwitterWidget>.linked = false;
 		Set(typeof(LevelManager), "mCurrentLevelName", LevelManager.MINE);
 	}
 

@@ -335,8 +335,6 @@ public class SocialTests : Harness
 		Texture(tCheevo);
 		tCheevo.AddComponent<CheevoPop>();
 		Make("AchievementPopup Panel");
-		// The font map prefab is not built: a map with no entries, as other tests do.
-		Set(typeof(LocalizedFontSet), "langMap", new Dictionary<string, LocalizedFontSet.LocalizedFontSetList>());
 
 		GameObject tScreen = Make("ScoreScreen");
 		Add<SendMessageToTargets>(tScreen, "groupName", "OpenChallengeWin", "messageName", "OnActivate",

@@ -93,12 +93,9 @@ public class ProfileTests : Harness
 
 	public override void Dispose()
 	{
-		// Statics the harness does not reset: the loaded text maps and the resources added here.
-		Set(typeof(Localizer), "textMap", null);
-		Set(typeof(Localizer), "currentLang", null);
+		// The resources added here.
 		foreach (string path in mResources)
 			Get<Dictionary<string, UnityEngine.Object>>(typeof(Resources), "sLoaded").Remove(path);
-		LoginWidget.state = false;
 		base.Dispose();
 	}
 
