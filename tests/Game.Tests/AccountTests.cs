@@ -19,23 +19,6 @@ public class AccountTests : Harness
 		Add<AccountWaitLinked>(panel, "label", mWaitLabel);
 	}
 
-	/// <summary>A form as the scene holds it: inputs and error labels as children, a sender answering OnSend.</summary>
-	static T Form<T>(int count, params object[] fields) where T : InputForm
-	{
-		GameObject go = Make(typeof(T).Name);
-		UIInput[] inputs = new UIInput[count];
-		UILabel[] errors = new UILabel[count];
-		for (int i = 0; i < count; i++) {
-			inputs[i] = Add<UIInput>(Make("Input" + i, go));
-			errors[i] = Add<UILabel>(Make("Error" + i, go));
-		}
-		Add<SendMessageToTargets>(go);
-		object[] all = new object[fields.Length + 4];
-		all[0] = "inputs"; all[1] = inputs; all[2] = "errors"; all[3] = errors;
-		fields.CopyTo(all, 4);
-		return Add<T>(go, all);
-	}
-
 	/// <summary>Types the texts into the form's fields and sends the submit message, as its button does.</summary>
 	static void Submit(InputForm form, params string[] texts)
 	{

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -27,7 +28,7 @@ public abstract class Harness : IDisposable
 		DialogPanel.top = null;
 		Time.timeScale = 1f;
 		Physics.gravity = Vector3.down * 9.81f;
-		Get<System.Collections.Generic.HashSet<KeyCode>>(typeof(Input), "sHeld").Clear();
+		Get<HashSet<KeyCode>>(typeof(Input), "sHeld").Clear();
 		Application.sOpenedURLs.Clear();
 		Application.sQuitRequested = false;
 		UnlockManager.SetIsPurchased(false, false);
@@ -50,7 +51,7 @@ public abstract class Harness : IDisposable
 		Set(typeof(Localizer), "textMap", null);
 		Set(typeof(Localizer), "currentLang", null);
 		// The FontMap prefab holds fonts, which are art: its map stands loaded with no entries.
-		Set(typeof(LocalizedFontSet), "langMap", new System.Collections.Generic.Dictionary<string, LocalizedFontSet.LocalizedFontSetList>());
+		Set(typeof(LocalizedFontSet), "langMap", new Dictionary<string, LocalizedFontSet.LocalizedFontSetList>());
 		foreach (Quest q in QuestManager.questMap.Values) { q.ResetProgressState(); q.isLocked = false; q.SetAllocated(false); }
 		foreach (Cheevo c in CheevoManager.cheevos) if (c is CheevoSingle s) s.counter = 0;
 		Set(typeof(CheevoManager), "enduranceCount", 0);
@@ -73,6 +74,52 @@ public abstract class Harness : IDisposable
 		GameObject go = new GameObject(name);
 		if (parent != null) go.transform.parent = parent.transform;
 		return go;
+	}
+
+	/// <summary>Kovo as a level holds him, inactive for the test to finish: tagged Player, with his finder,
+	/// feedback and effects and their sounds; with allParts, every part the finder finds.</summary>
+	protected static GameObject Kovo(bool allParts = false)
+	{
+		GameObject kovo = Make("Kovo");
+		kovo.tag = "Player";
+		kovo.active = false;
+		GameObject fx = Make("FX", kovo);
+		SuperAudioSource sound = Add<SuperAudioSource>(fx);
+		AudioSource source = sound.audio;
+		ParticleEmitter emitter = Add<ParticleEmitter>(fx);
+		List<AudioClip> clips = new List<AudioClip> { new AudioClip() };
+		Add<KovoFinder>(kovo);
+		Add<KovoFeedbackManager>(kovo, "bubbleShield", Make("Shield", kovo), "rushStartSuperAudioSource", sound,
+			"rushLoopSuperAudioSource", sound, "brakeLowSuperAudioSource", sound, "brakeExhaustedSuperAudioSource", sound,
+			"brakeStartAudioSource", source, "laneSwitchAudioSource", source, "kovoHitAudioSource", source,
+			"scorbAudioSource", source, "OneShotAudioSource", source, "brakeSteamParticle", emitter,
+			"brakeSparkParticle", emitter, "laneSwitchClips", clips);
+		Add<KovoAnimationTriggeredFX>(kovo, "myAudioSource", source, "dirtFootstepSounds", clips, "metalFootstepSounds", clips);
+		if (allParts) {
+			kovo.AddComponent<Rigidbody>();
+			foreach (Type t in new[] { typeof(EndlessHandler), typeof(KovoCollision), typeof(KovoHealth), typeof(KovoJump),
+				typeof(KovoLane), typeof(KovoRagdoll), typeof(KovoRush), typeof(KovoScore), typeof(ParticleRoot),
+				typeof(QuestHandler), typeof(KovoDistanceMilestones), typeof(KovoChunkFinder) })
+				if (kovo.GetComponent(t) == null) kovo.AddComponent(t);
+		}
+		return kovo;
+	}
+
+	/// <summary>A form as the scene holds it: inputs and error labels as children, a sender answering OnSend.</summary>
+	protected static T Form<T>(int count, params object[] fields) where T : InputForm
+	{
+		GameObject go = Make(typeof(T).Name);
+		UIInput[] inputs = new UIInput[count];
+		UILabel[] errors = new UILabel[count];
+		for (int i = 0; i < count; i++) {
+			inputs[i] = Add<UIInput>(Make("Input" + i, go));
+			errors[i] = Add<UILabel>(Make("Error" + i, go));
+		}
+		Add<SendMessageToTargets>(go);
+		object[] all = new object[fields.Length + 4];
+		all[0] = "inputs"; all[1] = inputs; all[2] = "errors"; all[3] = errors;
+		fields.CopyTo(all, 4);
+		return Add<T>(go, all);
 	}
 
 	/// <summary>Adds T with its serialized fields set (name, value, name, value...) before Awake.</summary>

@@ -410,19 +410,7 @@ public class MainMenuTests : Harness
 	{
 		LevelManager.mode = mode;
 		LevelManager.GotoLevel(LevelType.Mine);
-		GameObject kovo = Make("Kovo");
-		kovo.tag = "Player";
-		kovo.active = false;
-		kovo.AddComponent<KovoFinder>();
-		kovo.AddComponent<Rigidbody>();
-		foreach (Type t in new[] { typeof(EndlessHandler), typeof(KovoAnimationTriggeredFX), typeof(KovoCollision),
-			typeof(KovoFeedbackManager), typeof(KovoHealth), typeof(KovoJump), typeof(KovoLane), typeof(KovoRagdoll),
-			typeof(KovoRush), typeof(KovoScore), typeof(ParticleRoot), typeof(QuestHandler), typeof(KovoDistanceMilestones),
-			typeof(KovoChunkFinder) })
-			if (kovo.GetComponent(t) == null) kovo.AddComponent(t);
-		KovoFeedbackManager feedback = kovo.GetComponent<KovoFeedbackManager>();
-		Set(feedback, "laneSwitchClips", new List<AudioClip>());
-		Set(feedback, "bubbleShield", Make("Shield", kovo));
+		GameObject kovo = Kovo(true);
 		kovo.active = true;
 		foreach (MonoBehaviour b in kovo.transform.GetComponents<MonoBehaviour>()) b.enabled = b is KovoFinder;
 		GameObject log = Make("QuestLog");

@@ -26,22 +26,6 @@ public class PurchaseTests : Harness
 		Assert.True(FramesUntil(() => LoginWidget.state));
 	}
 
-	static T Form<T>(int count, params object[] fields) where T : InputForm
-	{
-		GameObject go = Make(typeof(T).Name);
-		UIInput[] inputs = new UIInput[count];
-		UILabel[] errors = new UILabel[count];
-		for (int i = 0; i < count; i++) {
-			inputs[i] = Add<UIInput>(Make("Input" + i, go));
-			errors[i] = Add<UILabel>(Make("Error" + i, go));
-		}
-		Add<SendMessageToTargets>(go);
-		object[] all = new object[fields.Length + 4];
-		all[0] = "inputs"; all[1] = inputs; all[2] = "errors"; all[3] = errors;
-		fields.CopyTo(all, 4);
-		return Add<T>(go, all);
-	}
-
 	static LoginForm Login() { return Form<LoginForm>(2, "lazyLoginCheckbox", Add<UICheckbox>(Make("Remember"))); }
 
 	/// <summary>The serial panel, with the create-account form its guests are sent to.</summary>

@@ -22,21 +22,7 @@ public class QuestTests : Harness
 		Set(typeof(LevelManager), "mCurrentLevelName", MINE);
 		Profile.current.difficulty = difficulty;
 
-		GameObject k = Make("Kovo");
-		k.tag = "Player";
-		k.active = false;
-		GameObject fx = Make("FX", k);
-		SuperAudioSource sound = Add<SuperAudioSource>(fx);
-		AudioSource source = sound.audio;
-		ParticleEmitter emitter = Add<ParticleEmitter>(fx);
-		List<AudioClip> clips = new List<AudioClip> { new AudioClip() };
-		Add<KovoFinder>(k);
-		Add<KovoFeedbackManager>(k, "bubbleShield", Make("Shield", k), "rushStartSuperAudioSource", sound,
-			"rushLoopSuperAudioSource", sound, "brakeLowSuperAudioSource", sound, "brakeExhaustedSuperAudioSource", sound,
-			"brakeStartAudioSource", source, "laneSwitchAudioSource", source, "kovoHitAudioSource", source,
-			"scorbAudioSource", source, "OneShotAudioSource", source, "brakeSteamParticle", emitter,
-			"brakeSparkParticle", emitter, "laneSwitchClips", clips);
-		Add<KovoAnimationTriggeredFX>(k, "myAudioSource", source, "dirtFootstepSounds", clips, "metalFootstepSounds", clips);
+		GameObject k = Kovo();
 		kovo = Add<KovoCollision>(k);
 		Add<KovoLane>(k);
 		Add<KovoChunkFinder>(k);

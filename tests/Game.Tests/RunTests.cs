@@ -42,24 +42,10 @@ public class RunTests : Harness
 		Add<UILabel>(Make("Desc", pop));
 		Add<UITexture>(Make("Texture", pop), "mMaterial", new Material());
 
-		kovo = Make("Kovo");
-		kovo.tag = "Player";
-		kovo.active = false;
-		GameObject fx = Make("FX", kovo);
-		SuperAudioSource sound = Add<SuperAudioSource>(fx);
-		AudioSource source = sound.audio;
-		source.clip = new AudioClip();
-		ParticleEmitter emitter = Add<ParticleEmitter>(fx);
-		List<AudioClip> clips = new List<AudioClip> { new AudioClip() };
-		Add<KovoFinder>(kovo);
+		kovo = Kovo();
+		kovo.transform.Find("FX").audio.clip = new AudioClip();
 		Add<BoxCollider>(kovo).size = new Vector3(0.8f, 1.8f, 0.8f);
 		Add<Rigidbody>(kovo);
-		Add<KovoFeedbackManager>(kovo, "bubbleShield", Make("Shield", kovo), "rushStartSuperAudioSource", sound,
-			"rushLoopSuperAudioSource", sound, "brakeLowSuperAudioSource", sound, "brakeExhaustedSuperAudioSource", sound,
-			"brakeStartAudioSource", source, "laneSwitchAudioSource", source, "kovoHitAudioSource", source,
-			"scorbAudioSource", source, "OneShotAudioSource", source, "brakeSteamParticle", emitter,
-			"brakeSparkParticle", emitter, "laneSwitchClips", clips);
-		Add<KovoAnimationTriggeredFX>(kovo, "myAudioSource", source, "dirtFootstepSounds", clips, "metalFootstepSounds", clips);
 		Add<KovoCollision>(kovo);
 		Add<KovoMovement>(kovo);
 		Add<KovoLane>(kovo);

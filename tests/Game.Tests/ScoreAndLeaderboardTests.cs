@@ -25,18 +25,7 @@ public class ScoreAndLeaderboardTests : Harness
 	/// <summary>The player as the level holds it, with the run's score and distance; its scripts off, as after a death.</summary>
 	static void Kovo(float score, float distance)
 	{
-		GameObject kovo = Make("Kovo");
-		kovo.tag = "Player";
-		kovo.active = false;
-		kovo.AddComponent<KovoFinder>();
-		kovo.AddComponent<Rigidbody>();
-		foreach (Type t in new[] { typeof(EndlessHandler), typeof(KovoAnimationTriggeredFX), typeof(KovoCollision),
-			typeof(KovoFeedbackManager), typeof(KovoHealth), typeof(KovoJump), typeof(KovoLane), typeof(KovoRagdoll),
-			typeof(KovoRush), typeof(KovoScore), typeof(ParticleRoot), typeof(QuestHandler), typeof(KovoDistanceMilestones),
-			typeof(KovoChunkFinder) })
-			if (kovo.GetComponent(t) == null) kovo.AddComponent(t);
-		Set(kovo.GetComponent<KovoFeedbackManager>(), "laneSwitchClips", new List<AudioClip>());
-		Set(kovo.GetComponent<KovoFeedbackManager>(), "bubbleShield", Make("Shield", kovo));
+		GameObject kovo = Kovo(true);
 		kovo.active = true;
 		foreach (MonoBehaviour b in kovo.GetComponentsInChildren<MonoBehaviour>()) b.enabled = b is KovoFinder;
 		kovo.GetComponent<KovoScore>().SetScore(score);
