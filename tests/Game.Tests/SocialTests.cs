@@ -396,6 +396,16 @@ public class SocialTests : Harness
 		Assert.DoesNotContain("Error:", Log);
 	}
 
+	/// <summary>A Bust-A-Friend run in the Mine against the friend's score, as a friend's entry starts it.</summary>
+	void ChallengeRun(PlayerInfo pFriend, int pScore)
+	{
+		LevelManager.mode = GameMode.BustAFriend;
+		BustAFriendManager.ClearSelectedFriends();
+		BustAFriendManager.AddSelectedFriend(pFriend.userID, pScore);
+		LevelManager.GotoLevel(LevelType.Mine, true);
+		Frames(1);
+	}
+
 	[Fact]
 	public void EqualScoreDoesNotBeatAndIsReportedAtOnce()
 	{
@@ -404,11 +414,7 @@ public class SocialTests : Harness
 		Profile.globals.isOnline = true;
 		Menu();
 		FetchSocialData();
-		LevelManager.mode = GameMode.BustAFriend;
-		BustAFriendManager.ClearSelectedFriends();
-		BustAFriendManager.AddSelectedFriend(tAnn.userID, 500);
-		LevelManager.GotoLevel(LevelType.Mine, true);
-		Frames(1);
+		ChallengeRun(tAnn, 500);
 
 		RunEnds(500);
 		Frames(2);
@@ -427,11 +433,7 @@ public class SocialTests : Harness
 		Profile.globals.isOnline = true;
 		Menu();
 		FetchSocialData();
-		LevelManager.mode = GameMode.BustAFriend;
-		BustAFriendManager.ClearSelectedFriends();
-		BustAFriendManager.AddSelectedFriend(tAnn.userID, 0);
-		LevelManager.GotoLevel(LevelType.Mine, true);
-		Frames(1);
+		ChallengeRun(tAnn, 0);
 
 		RunEnds(100);
 		Assert.True(FramesUntil(() => DialogPanel.IsTop(winForm)));
