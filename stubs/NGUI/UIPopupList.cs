@@ -1,8 +1,8 @@
 // Stands in for the NGUI UI library's drop-down list (UIPopupList), in the shape of the project's own
 // modified copy (SelectUp, SelectDown, selectionIndex and a public OnSelect). Nothing renders: it keeps
-// its items, the selection and whether it is open. A click (the OnClick message a host sends) opens it,
-// losing the selection (OnSelect(false)) closes it, and a change of selection is sent to eventReceiver's
-// functionName with the selected item (a string).
+// its items, the selection and whether it is open. It starts on its first item when none is selected. A
+// click (the OnClick message a host sends) opens it, losing the selection (OnSelect(false)) closes it, and
+// a change of selection is sent to eventReceiver's functionName with the selected item (a string).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -50,6 +50,12 @@ public class UIPopupList : MonoBehaviour
 		if (items.Count == 0)
 			return;
 		selection = items[Mathf.Clamp(selectionIndex + by, 0, items.Count - 1)];
+	}
+
+	void Start()
+	{
+		if (string.IsNullOrEmpty(mSelectedItem) && items.Count > 0)
+			selection = items[0];
 	}
 
 	void OnClick()

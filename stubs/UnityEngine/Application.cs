@@ -3,7 +3,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using System.Text.Json;
 using System.Threading.Tasks;
@@ -84,8 +86,9 @@ namespace UnityEngine
 	{
 		static Dictionary<string, Object> sLoaded = new Dictionary<string, Object>();
 
-		/// <summary>A TextAsset from Resources/&lt;path&gt;.json|.txt|.bytes beside the assembly; prefabs and art
-		/// are not here, so anything else is null.</summary>
+		/// <summary>A TextAsset from Resources/&lt;path&gt;.json|.txt|.bytes beside the assembly, or a prefab from a
+		/// placeholder &lt;path&gt;.prefab (components by type name, their fields in JSON); art is not here, so
+		/// anything else is null.</summary>
 		public static Object Load(string path)
 		{
 			Object found;
@@ -99,7 +102,23 @@ namespace UnityEngine
 					return sLoaded[path] = asset;
 				}
 			}
-			return null;
+			string prefab = Path.Combine(AppContext.BaseDirectory, "Resources", path.Replace('/', Path.DirectorySeparatorChar) + ".prefab");
+			if (!File.Exists(prefab))
+				return null;
+			// An inactive object outside the scene, as a prefab asset is: level loads leave it, Instantiate copies it.
+			GameObject go = new GameObject(Path.GetFileName(path)) { mActive = false };
+			Engine.sObjects.Remove(go);
+			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(prefab), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip })) {
+				foreach (JsonProperty component in doc.RootElement.EnumerateObject()) {
+					Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(component.Name)).First(t => t != null);
+					Component c = go.AddComponent(type);
+					foreach (JsonProperty field in component.Value.EnumerateObject()) {
+						FieldInfo f = type.GetField(field.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+						f.SetValue(c, field.Value.Deserialize(f.FieldType));
+					}
+				}
+			}
+			return sLoaded[path] = go;
 		}
 	}
 

@@ -23,8 +23,6 @@ public abstract class Harness : IDisposable
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
 		foreach (GameObject go in Engine.sObjects.ToArray())
 			if (go != null && go.transform.parent == null) go.DestroyNow();
-		foreach (string name in new[] { "_current", "_globals", "_io" })
-			typeof(Profile).GetField(name, ALL).SetValue(null, null);
 		DialogPanel.top = null;
 		Time.timeScale = 1f;
 		Physics.gravity = Vector3.down * 9.81f;
@@ -36,6 +34,8 @@ public abstract class Harness : IDisposable
 		TGIAPI.instance.session = null;
 		Call(typeof(TGIAPI.instance), "Forget");
 		ResetGame();
+		foreach (string name in new[] { "_current", "_globals", "_io" })
+			typeof(Profile).GetField(name, ALL).SetValue(null, null);
 		Application.LoadLevel("Test");
 	}
 
@@ -50,8 +50,12 @@ public abstract class Harness : IDisposable
 		Set(typeof(Skip), "hasPlayedBefore", false);
 		Set(typeof(Localizer), "textMap", null);
 		Set(typeof(Localizer), "currentLang", null);
-		// The FontMap prefab holds fonts, which are art: its map stands loaded with no entries.
-		Set(typeof(LocalizedFontSet), "langMap", new Dictionary<string, LocalizedFontSet.LocalizedFontSetList>());
+		Set(typeof(LocalizedFontSet), "langMap", null);
+		// The managers keep their texts in the language of the last change: back to INT.
+		QuestManager.Localize();
+		CheevoManager.Localize();
+		DeathtipManager.Localize();
+		Set(typeof(Localizer), "textMap", null);
 		foreach (Quest q in QuestManager.questMap.Values) { q.ResetProgressState(); q.isLocked = false; q.SetAllocated(false); }
 		foreach (Cheevo c in CheevoManager.cheevos) if (c is CheevoSingle s) s.counter = 0;
 		Set(typeof(CheevoManager), "enduranceCount", 0);

@@ -106,12 +106,6 @@ public class ProfileTests : Harness
 		Get<Dictionary<string, UnityEngine.Object>>(typeof(Resources), "sLoaded")[path] = asset;
 	}
 
-	/// <summary>A second language, German, holding one key; the rest falls back to INT.</summary>
-	void German()
-	{
-		Resource("LANG_GERMAN", new TextAsset { mText = "{\"UI_OPTIONS_MUTE\": \"Stumm\"}" });
-	}
-
 	/// <summary>The file ProfileIO_File keeps a name in: the MD5 hex of the name, "bak" before it for the backup.</summary>
 	static string FileOf(string name, string prefix = "")
 	{
@@ -202,47 +196,57 @@ public class ProfileTests : Harness
 		return Add<T>(Make(name, dialog), "eventReceiver", dialog, "functionName", function);
 	}
 
+	/// <summary>The settings dialog as the menu holds it, with its tutorial panel; its widgets are reached
+	/// by the dialog's field names.</summary>
+	static SettingsDialog Settings()
+	{
+		GameObject go = Make("Settings"), panel = Make("Tutorial"), web = Make("Tutorial View", panel), previous = Make("Previous", panel);
+		web.AddComponent<MeshRenderer>().material = new Material();
+		PlayTutorial tutorial = Add<PlayTutorial>(panel, "w", Add<WebTexture>(web), "previousButton", previous,
+			"previousLabel", previous.AddComponent<UILabel>(), "nextLabel", Make("Next", panel).AddComponent<UILabel>(),
+			"nowPlayingLabel", Make("Playing", panel).AddComponent<UILabel>());
+		AudioSource click = go.AddComponent<AudioSource>();
+		click.clip = new AudioClip();
+		return Add<SettingsDialog>(go, "soundSlider", Widget<UISlider>(go, "Sound", "OnSoundVolumeChange"),
+			"musicSlider", Widget<UISlider>(go, "Music", "OnMusicVolumeChange"), "SFXSliderClick", click,
+			"resolutionDropdown", Widget<UIPopupList>(go, "Resolution", "OnResolutionSelectionChange"),
+			"qualityDropdown", Widget<UIPopupList>(go, "Quality", "OnQualityLevelSelectionChange"),
+			"languageDropdown", Widget<UIPopupList>(go, "Language", "OnLanguageSelectionChange"),
+			"tutorialDropdown", Make("Tutorials", go).AddComponent<UIPopupList>(), "tutorial", tutorial,
+			"vsyncCheckbox", Widget<UICheckbox>(go, "VSync", "OnVSyncChange"),
+			"windowedCheckbox", Widget<UICheckbox>(go, "Windowed", "OnWindowedChange"),
+			"deathtipsCheckbox", Widget<UICheckbox>(go, "Deathtips", "OnDeathtipsChange"),
+			"rushToggleCheckbox", Widget<UICheckbox>(go, "Rush", "OnRushToggleChange"),
+			"cameraShakeSlider", Widget<UISlider>(go, "Shake", "OnCameraShakeChange"));
+	}
+
 	[Fact]
 	public void SettingsCallbacks_AppliedToEngine_AndInTheFilesAfterTheNextSave()
 	{
-		German();
 		Profile.globals.quality.vsync = 0;
-		GameObject go = Make("Settings");
-		GameObject web = Make("Tutorial View");
-		web.AddComponent<MeshRenderer>().material = new Material();
-		UISlider sound = Widget<UISlider>(go, "Sound", "OnSoundVolumeChange");
-		UISlider music = Widget<UISlider>(go, "Music", "OnMusicVolumeChange");
-		UIPopupList resolution = Widget<UIPopupList>(go, "Resolution", "OnResolutionSelectionChange");
-		UIPopupList quality = Widget<UIPopupList>(go, "Quality", "OnQualityLevelSelectionChange");
-		UIPopupList language = Widget<UIPopupList>(go, "Language", "OnLanguageSelectionChange");
-		UICheckbox vsync = Widget<UICheckbox>(go, "VSync", "OnVSyncChange");
-		UICheckbox windowed = Widget<UICheckbox>(go, "Windowed", "OnWindowedChange");
-		UICheckbox deathtips = Widget<UICheckbox>(go, "Deathtips", "OnDeathtipsChange");
-		UICheckbox rush = Widget<UICheckbox>(go, "Rush", "OnRushToggleChange");
-		UISlider shake = Widget<UISlider>(go, "Shake", "OnCameraShakeChange");
-		AudioSource click = go.AddComponent<AudioSource>();
-		click.clip = new AudioClip();
-		Add<SettingsDialog>(go, "soundSlider", sound, "musicSlider", music, "SFXSliderClick", click,
-			"resolutionDropdown", resolution, "qualityDropdown", quality, "languageDropdown", language,
-			"tutorial", Add<PlayTutorial>(Make("Tutorial"), "w", Add<WebTexture>(web)),
-			"vsyncCheckbox", vsync, "windowedCheckbox", windowed, "deathtipsCheckbox", deathtips,
-			"rushToggleCheckbox", rush, "cameraShakeSlider", shake);
+		SettingsDialog settings = Settings();
+		UIPopupList quality = Get<UIPopupList>(settings, "qualityDropdown");
+		Frames(1);
 
-		sound.sliderValue = 0.4f;
-		music.sliderValue = 0.25f;
-		resolution.selection = "1280 x 720";
+		Get<UISlider>(settings, "soundSlider").sliderValue = 0.4f;
+		Get<UISlider>(settings, "musicSlider").sliderValue = 0.25f;
+		Get<UIPopupList>(settings, "resolutionDropdown").selection = "1280 x 720";
 		quality.selection = quality.items[QualitySettings.names.Length - 1];
-		language.selection = "German";
-		foreach (UICheckbox box in new[] { vsync, windowed, deathtips, rush })
-			box.gameObject.SendMessage("OnClick");
-		shake.sliderValue = 0.75f;
+		Get<UIPopupList>(settings, "languageDropdown").selection = "German";
+		foreach (string box in new[] { "vsyncCheckbox", "windowedCheckbox", "deathtipsCheckbox", "rushToggleCheckbox" })
+			Get<UICheckbox>(settings, box).gameObject.SendMessage("OnClick");
+		Get<UISlider>(settings, "cameraShakeSlider").sliderValue = 0.75f;
 
 		Assert.Equal(0.4f, AudioListener.volume);
 		Assert.Equal(1280, Screen.currentResolution.width);
 		Assert.False(Screen.fullScreen);
 		Assert.Equal(QualitySettings.names.Length - 1, QualitySettings.sLevel);
 		Assert.Equal(1, QualitySettings.vSyncCount);
-		Assert.True(click.isPlaying);
+		Assert.True(Get<AudioSource>(settings, "SFXSliderClick").isPlaying);
+
+		// Play with no tutorial picked plays the first one listed.
+		settings.gameObject.SendMessage("OnTutorialPlay");
+		Assert.EndsWith("/TutorialVideos/Controls.html", Get<WebTexture>(Get<PlayTutorial>(settings, "tutorial"), "w").URL);
 
 		LevelManager.GotoLevel(LevelManager.MENU);
 		ReloadFromDisk();
@@ -267,20 +271,26 @@ public class ProfileTests : Harness
 	[Fact]
 	public void SetLanguage_LabelsWakeInTheNewLanguage_MissingKeysFromInt()
 	{
-		German();
 		UIFont latin = Make("Latin").AddComponent<UIFont>(), gothic = Make("Gothic").AddComponent<UIFont>();
 		GameObject fontMap = Make("FontMap");
 		Add<LocalizedFontSet>(fontMap, "entries", new List<LocalizedFontSet.LocalizedFontSetEntry> {
-			new LocalizedFontSet.LocalizedFontSetEntry { language = "GERMAN", baseFont = latin, targetFont = gothic } });
+			new LocalizedFontSet.LocalizedFontSetEntry { language = "FRENCH", baseFont = latin, targetFont = gothic } });
 		Resource("FontMap", fontMap);
-		Set(typeof(LocalizedFontSet), "langMap", null);
 		Assert.Equal("Mute", Label("UI_OPTIONS_MUTE", latin).text);
 
-		Localizer.SetLanguage("GERMAN");
+		// Picked in the settings by the name the list shows.
+		Get<UIPopupList>(Settings(), "languageDropdown").selection = "French";
+		Assert.Equal("FRENCH", Profile.globals.language);
 		// The level reloads after a change of language; its labels wake in the new one.
-		UILabel mute = Label("UI_OPTIONS_MUTE", latin), unmute = Label("UI_OPTIONS_UNMUTE", latin);
-		Assert.Equal("Stumm", mute.text);
+		UILabel mute = Label("UI_OPTIONS_MUTE", latin);
+		Assert.Equal("Couper le son", mute.text);
 		Assert.Same(gothic, mute.font);
+
+		// A language file without a key: that key comes from INT.
+		Resource("LANG_PARTIAL", new TextAsset { mText = "{\"UI_OPTIONS_MUTE\": \"Stumm\"}" });
+		Localizer.SetLanguage("PARTIAL");
+		UILabel unmute = Label("UI_OPTIONS_UNMUTE", latin);
+		Assert.Equal("Stumm", Label("UI_OPTIONS_MUTE", latin).text);
 		Assert.Equal("Unmute", unmute.text);
 		Assert.Same(latin, unmute.font);
 		Assert.DoesNotContain("Error:", Log);
