@@ -27,7 +27,7 @@ public class ProfileData
 
 	public bool lazyLogin = true;
 	
-	public PlayerInfo thePlayer = new PlayerInfo();
+	[JsonOptIn] public PlayerInfo thePlayer = new PlayerInfo();
 	[JsonOptIn] public Dictionary<string, Message> receivedMessages = new Dictionary<string, Message>();
 
 	

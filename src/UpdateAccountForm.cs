@@ -64,7 +64,9 @@ public class UpdateAccountForm : InputForm
             return;
         else if(response.success)
         {
-            // The profile is saved only after a successful reply.
+            // The profile is saved only after a successful reply; a remembered login follows a new username.
+            if (Profile.current.lazyLogin)
+                Profile.globals.lazyLoginProfile = Profile.current.thePlayer.username;
             Profile.SaveGlobals();
             Profile.SaveProfile();
 

@@ -182,6 +182,45 @@ public class AccountTests : Harness
 		Assert.DoesNotContain("Error:", Log);
 	}
 
+	/// <summary>The program started again on the same data, to its menu intro; true when that logs the
+	/// player in.</summary>
+	static bool RestartToMenuIntro()
+	{
+		Restart();
+		Application.LoadLevel("MainMenu_SA");
+		Add<Skip>(Make("Skip"));
+		return FramesUntil(() => LoginWidget.state);
+	}
+
+	[Fact]
+	public void RememberedLoginSurvivesARestart_AlsoAfterAUsernameChange()
+	{
+		NewAccount("alice", "secret1");
+		Submit(Form<LoginForm>(2, "lazyLoginCheckbox", Add<UICheckbox>(Make("Remember"))), "alice", "secret1");
+		Assert.True(FramesUntil(() => LoginWidget.state));
+		Profile.current.difficulty = 2;
+		Make("Exit").AddComponent<Exit>().gameObject.SendMessage("OnExit");
+		Frames(1);
+
+		Assert.True(RestartToMenuIntro());
+		Assert.Equal("alice", Profile.current.thePlayer.username);
+		Assert.Equal(2, Profile.current.difficulty);
+
+		UIInput current = Add<UIInput>(Make("Current Password"));
+		UILabel name = Add<UILabel>(Make("Username"));
+		UpdateAccountForm form = Form<UpdateAccountForm>(6, "currentPasswordInput", current,
+			"currentPasswordError", Add<UILabel>(Make("Current Password Error")), "submitButton", Make("Submit"), "usernameLabel", name);
+		OpenOver(form);
+		current.text = "secret1";
+		Submit(form, "bob", "bob");
+		Assert.True(FramesUntil(() => name.text == "bob"));
+
+		Assert.True(RestartToMenuIntro());
+		Assert.Equal("bob", Profile.current.thePlayer.username);
+		Assert.Equal(2, Profile.current.difficulty);
+		Assert.DoesNotContain("Error:", Log);
+	}
+
 	[Fact]
 	public void WrongPasswordShowsTheServerErrorAndKeepsTheRememberedChoice()
 	{

@@ -21,6 +21,14 @@ public abstract class Harness : IDisposable
 	{
 		Console.SetOut(mLog);
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+		TGIAPI.GameServer.Reset();
+		Restart();
+	}
+
+	/// <summary>A new start of the program on the same data folder and server: an empty scene, and what
+	/// the game keeps in memory as a fresh start has it.</summary>
+	protected static void Restart()
+	{
 		foreach (GameObject go in Engine.sObjects.ToArray())
 			if (go != null && go.transform.parent == null) go.DestroyNow();
 		DialogPanel.top = null;
@@ -30,7 +38,6 @@ public abstract class Harness : IDisposable
 		Application.sOpenedURLs.Clear();
 		Application.sQuitRequested = false;
 		UnlockManager.SetIsPurchased(false, false);
-		TGIAPI.GameServer.Reset();
 		TGIAPI.instance.session = null;
 		Call(typeof(TGIAPI.instance), "Forget");
 		ResetGame();
