@@ -156,6 +156,7 @@ public class QuestTutorial : MonoBehaviour {
         // frame that aborts.
         if (TutorialActive && Input.GetKey(KeyCode.Escape))
         {
+            myKovo.GetComponent<QuestHandler>().RemoveActive(QuestManager.GetTutorialQuest());
             AbortTutorial();
             return;
         }

@@ -101,8 +101,8 @@ public class ScoreScreen : DialogPanelWithFadeout
         UnlockManager.SetIsPurchased(sResult, UnlockManager.isDeluxe);
 
         // If the current level and mode are no longer unlocked after the purchase state update,
-        // the level restarts.
-        bool sRestart = !UnlockManager.IsUnlocked(LevelManager.currentLevelType, sMode, false);
+        // the level restarts. A challenge run is checked as forced, as its start was.
+        bool sRestart = !UnlockManager.IsUnlocked(LevelManager.currentLevelType, sMode, sMode == GameMode.BustAFriend);
         if (sRestart)
         {
             LevelManager.Restart();

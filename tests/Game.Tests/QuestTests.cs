@@ -261,7 +261,7 @@ public class QuestTests : Harness
 
 	#region J27 tutorial
 	[Fact]
-	public void TutorialQuest_StepsThroughItsKeyPromptsAndEnds_ThenQuestsSpawnAgain()
+	public void TutorialQuest_EscapeLeavesIt_ElseItStepsThroughItsSixKeyPromptsAndEnds_ThenQuestsSpawnAgain()
 	{
 		Level();
 		GameObject feedback = Make("Feedback Panel");
@@ -272,25 +272,35 @@ public class QuestTests : Harness
 		Add<UILabel>(Make("DescriptionLabel", feedback));
 		GameObject[] prompts = new GameObject[6];
 		for (int i = 0; i < prompts.Length; i++) prompts[i] = Make("Prompt" + i);
-		GameObject tutorial = Make("Tutorial");
-		Add<QuestTutorial>(tutorial, "TutorialAssets", prompts, "ReadyGo", Make("ReadyGo"), "EscapeGraphic", Make("Escape"));
-		Frames(1);
-		Assert.False(prompts[0].active);
-
-		Press(KeyCode.T);
+		System.Func<GameObject> begin = () => {
+			GameObject go = Make("Tutorial");
+			Add<QuestTutorial>(go, "TutorialAssets", prompts, "ReadyGo", Make("ReadyGo"), "EscapeGraphic", Make("Escape"));
+			Frames(1);
+			Assert.False(prompts[0].active);
+			Press(KeyCode.T);
+			Assert.True(QuestTutorial.TutorialActive);
+			Assert.True(prompts[0].active);
+			return go;
+		};
 		Quest quest = QuestManager.GetTutorialQuest();
-		Assert.True(QuestTutorial.TutorialActive);
+		begin();
 		Assert.Contains(quest, handler.activeQuests);
 		Assert.False(handler.ShouldSpawnQuest());
-		Assert.True(prompts[0].active);
 
-		KeyCode[] steps = { KeyCode.A, KeyCode.D, KeyCode.Space, KeyCode.W, KeyCode.S };
+		Press(KeyCode.Escape);
+		Assert.False(QuestTutorial.TutorialActive);
+		Assert.False(prompts[0].active);
+		Assert.DoesNotContain(quest, handler.activeQuests);
+		Assert.True(handler.ShouldSpawnQuest());
+
+		GameObject tutorial = begin();
+		KeyCode[] steps = { KeyCode.A, KeyCode.D, KeyCode.Space, KeyCode.W, KeyCode.S, KeyCode.Tab };
 		for (int i = 0; i < steps.Length; i++) {
 			Press(steps[i]);
 			Frames(10);
 			Assert.Equal(i + 1, quest.currentPoints);
 			Assert.False(prompts[i].active);
-			Assert.Equal(i < 4, prompts[i + 1].active);
+			if (i < 5) Assert.True(prompts[i + 1].active);
 		}
 		Assert.False(QuestTutorial.TutorialActive);
 		Assert.False(tutorial.active);

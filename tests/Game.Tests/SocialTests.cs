@@ -426,6 +426,30 @@ public class SocialTests : Harness
 	}
 
 	[Fact]
+	public void ACopyNotOwnedPlaysAFriendsMineChallengeAndTauntsAfterTheWin()
+	{
+		PlayerInfo tAnn = Friend("ann", "Ann", "Lee");
+		Player("bob");
+		Profile.globals.isOnline = true;
+		Menu();
+		FetchSocialData();
+		ChallengeRun(tAnn, 500);
+		Assert.Equal(LevelManager.MINE, Application.loadedLevelName);
+
+		// The win form opens under the sales pitch; the player closes the pitch.
+		RunEnds(800);
+		Assert.True(FramesUntil(() => DialogPanel.top is PurchasePopup && DialogPanel.Contains<ChallengeWinForm>()));
+		DialogPanel.top.gameObject.SendMessage("OnDeactivate");
+		Assert.True(FramesUntil(() => DialogPanel.IsTop(winForm)));
+		winForm.gameObject.SendMessage("OnCustomInputSelect");
+		taunt.SendMessage("OnInput", "Catch me.\n");
+		Assert.True(FramesUntil(() => Inbox(tAnn).Count == 1));
+		Assert.Equal(new object[] { 800, true, "Catch me." }, new object[] { Inbox(tAnn).Single().score, Inbox(tAnn).Single().beaten, Inbox(tAnn).Single().brag });
+		Assert.Equal(LevelManager.MINE, Application.loadedLevelName);
+		Assert.DoesNotContain("Error:", Log);
+	}
+
+	[Fact]
 	public void TauntOverSeventyCharactersIsRefused()
 	{
 		PlayerInfo tAnn = Friend("ann", "Ann", "Lee");
