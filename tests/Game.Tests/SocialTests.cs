@@ -444,7 +444,8 @@ public class SocialTests : Harness
 		winForm.gameObject.SendMessage("OnCustomInputSelect");
 		taunt.SendMessage("OnInput", "Catch me.\n");
 		Assert.True(FramesUntil(() => Inbox(tAnn).Count == 1));
-		Assert.Equal(new object[] { 800, true, "Catch me." }, new object[] { Inbox(tAnn).Single().score, Inbox(tAnn).Single().beaten, Inbox(tAnn).Single().brag });
+		TGIAPI.Challenge tSent = Inbox(tAnn).Single();
+		Assert.Equal(new object[] { 800, true, "Catch me." }, new object[] { tSent.score, tSent.beaten, tSent.brag });
 		Assert.Equal(LevelManager.MINE, Application.loadedLevelName);
 		Assert.DoesNotContain("Error:", Log);
 	}
