@@ -61,10 +61,9 @@ public abstract class ProfileIO
 	{
 		if(NameExists(inName))
 		{
-			string json = ReadName(inName);
 			try
 			{
-				JsonReader json_reader = new JsonReader(json);
+				JsonReader json_reader = new JsonReader(ReadName(inName));
 				return json_reader.Deserialize<T>();
 			}
 			catch(JsonTypeCoercionException typeCoercion)
@@ -89,7 +88,7 @@ public abstract class ProfileIO
 				}
 			}
 		}
-		else if(BackupExists(inName))
+		else if(!isLoadingBackup && BackupExists(inName))
 		{
 			Debug.LogWarning("Could not find '" + inName + "', attempting to restore from backup");
 			RestoreBackup(inName);
@@ -120,7 +119,8 @@ public abstract class ProfileIO
 		
 		if(NameExists(inNewName))
 		{
-			RemoveName(oldName);
+			if(oldName != inNewName)
+				RemoveName(oldName);
 		}
 		else
 		{

@@ -151,6 +151,13 @@ public class ProfileTests : Harness
 		Assert.Equal(2, Profile.current.difficulty);
 		Assert.Contains("attempting to restore from backup", Log);
 		Assert.Equal(File.ReadAllText(FileOf("default", "bak")), File.ReadAllText(FileOf("default")));
+
+		// The file gone and the backup not restorable in its place: one try, then defaults.
+		File.Delete(FileOf("default"));
+		Directory.CreateDirectory(FileOf("default"));
+		ReloadFromDisk();
+		Assert.Equal(0, Profile.current.difficulty);
+		Assert.Contains("Could not find 'default', using default values", Log);
 	}
 
 	[Fact]
