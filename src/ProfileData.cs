@@ -115,8 +115,7 @@ public class ProfileData
 	}
 	
 	/// <summary>
-	/// This sets the state outright, so a quest already past inMinimumState is moved back to it;
-	/// unknown IDs are ignored.
+	/// A quest already past inMinimumState keeps its state; unknown IDs are ignored.
 	/// </summary>
 	public void PromoteQuest(uint inID, Quest.State inMinimumState)
 	{
@@ -124,7 +123,8 @@ public class ProfileData
 		if(QuestManager.questMap.TryGetValue(inID, out q))
 		{
 			Quest.Data qd = GetQuestDataByID(q.questID, true);
-			qd.state = inMinimumState;
+			if(qd.state < inMinimumState)
+				qd.state = inMinimumState;
 			q.LoadFromProfile();
 		}
 	}

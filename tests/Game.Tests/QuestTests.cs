@@ -228,6 +228,12 @@ public class QuestTests : Harness
 		Assert.Equal(1, QuestManager.CountCompletedByLevel(LevelType.Mine, Difficulty.Hard));
 		Assert.Equal(0, QuestManager.CountCompletedByLevel(LevelType.Mine, Difficulty.Insane));
 		Assert.NotSame(first, handler.PickNextQuest());
+
+		// Taken and done again on easy, it keeps its better completion.
+		Level();
+		Take(first);
+		Complete(first);
+		Assert.Equal(Quest.State.CompletedMedium, Profile.current.GetQuestDataByID(first.questID).state);
 	}
 
 	[Fact]
