@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -35,7 +36,7 @@ public abstract class MessageToTargets : MonoBehaviour {
 	#region private
 	/// <summary>
 	/// Accepts "(1, 2, 3)" or "1,2,3". Any count other than three parts throws and lists the parts
-	/// found. Numbers parse with the current culture.
+	/// found. Numbers parse with the invariant culture, as the scene writes them.
 	/// </summary>
 	static Vector3 ToVector3(string pParameter) {
 		string[] vectors = pParameter.Split(new char[] { '(', ',', ')' }, StringSplitOptions.RemoveEmptyEntries);
@@ -46,9 +47,9 @@ public abstract class MessageToTargets : MonoBehaviour {
 			}
 			throw new Exception("Array length is not equal to components of Vector3: " + description);
 		}
-		float x = Convert.ToSingle(vectors[0]);
-		float y = Convert.ToSingle(vectors[1]);
-		float z = Convert.ToSingle(vectors[2]);
+		float x = Convert.ToSingle(vectors[0], CultureInfo.InvariantCulture);
+		float y = Convert.ToSingle(vectors[1], CultureInfo.InvariantCulture);
+		float z = Convert.ToSingle(vectors[2], CultureInfo.InvariantCulture);
 		return new Vector3(x, y, z);
 	}
 
@@ -69,10 +70,10 @@ public abstract class MessageToTargets : MonoBehaviour {
 				parameter = Convert.ToInt32(parameterValue);
 				break;
 			case BasicTypes.Float:
-				parameter = Convert.ToSingle(parameterValue);
+				parameter = Convert.ToSingle(parameterValue, CultureInfo.InvariantCulture);
 				break;
 			case BasicTypes.Double:
-				parameter = Convert.ToDouble(parameterValue);
+				parameter = Convert.ToDouble(parameterValue, CultureInfo.InvariantCulture);
 				break;
 			case BasicTypes.Vector3:
 				parameter = ToVector3(parameterValue);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -38,13 +39,13 @@ public class SendMessageOnAnimationTime : SendMessageToTargets {
 	public static float ToSeconds(string timeStr) {
 		try {
 			string[] times = timeStr.Split(new char[] { ':' });
-			float value = Convert.ToSingle(times[0]);
+			float value = Convert.ToSingle(times[0], CultureInfo.InvariantCulture);
 			if (times.Length == 2)
-				value += Convert.ToSingle(times[1]) / 60;
+				value += Convert.ToSingle(times[1], CultureInfo.InvariantCulture) / 60;
 			else if (times.Length == 3) {
 				value *= 60;
-				value += Convert.ToSingle(times[1]);
-				value += Convert.ToSingle(times[2]) / 60;
+				value += Convert.ToSingle(times[1], CultureInfo.InvariantCulture);
+				value += Convert.ToSingle(times[2], CultureInfo.InvariantCulture) / 60;
 			}
 			return value;
 		} catch {
@@ -75,7 +76,7 @@ public class SendMessageOnAnimationTime : SendMessageToTargets {
 	/// </summary>
 	float GetTime() {
 		if (normalized)
-			return Convert.ToSingle(timeValue) * animationClip.length;
+			return Convert.ToSingle(timeValue, CultureInfo.InvariantCulture) * animationClip.length;
 		else
 			return ToSeconds(timeValue);
 	}

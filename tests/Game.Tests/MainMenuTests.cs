@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -116,6 +117,30 @@ public class MainMenuTests : Harness
 		Set(typeof(Profile), "_current", null);
 		Assert.Equal(1, Profile.current.GetLevel(LevelType.Mine).GetPlayCountByMode(GameMode.Quest));
 		Assert.DoesNotContain("Error:", Log);
+	}
+
+	[Fact]
+	public void ASenderOnTheMenuKovosClipSendsHimTowardItsScenePosition_OnADecimalCommaMachine()
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try {
+			GameObject kovo = Make("Menu Kovo");
+			kovo.AddComponent<Rigidbody>();
+			KovoMainMenu runner = Add<KovoMainMenu>(kovo, "fastClip", new AnimationClip { name = "Run" });
+			AnimationClip idle = new AnimationClip { name = "Idle" };
+			Set(idle, "<length>k__BackingField", 2f);
+			// Half way through his 2 s idle clip, the scene's sender sends him toward (1.5, 0, 2).
+			Add<SendMessageOnAnimationTime>(kovo, "animationClip", idle, "timeValue", "0.5", "messageName", "OnRun", "parameterType",
+				MessageToTargets.BasicTypes.Vector3, "parameterValue", "(1.5, 0, 2)", "targetObjects", new List<GameObject> { kovo });
+			Frames(1);
+			runner.animation.Play("Idle");
+			Frames(31);
+			Assert.Equal(new Vector3(0.6f, 0f, 0.8f), Get<Vector3>(runner, "forward"));
+			Assert.DoesNotContain("Error:", Log);
+		} finally {
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
