@@ -53,7 +53,8 @@ public class Patcher : MonoBehaviour
 			return messageLabel.text;
 		}
 		set {
-			messageLabel.text = value;
+			if(messageLabel != null)
+				messageLabel.text = value;
 		}
 	}
 
@@ -81,6 +82,7 @@ public class Patcher : MonoBehaviour
 			if(panels[i]==null)
 			{
 				Debug.LogError("Patcher is missing one or more scene references!");
+				enabled = false;
 				PreHide("Patcher configuration error");
 				return;
 			}
@@ -190,6 +192,7 @@ public class Patcher : MonoBehaviour
 			Debug.LogWarning("Patcher manifest does not include our version: " + GlobalConstants.version, this);
 
 			message = "Up to date";
+			isPatching = false;
 			
 			if(loadMenuAfter)
 			{
