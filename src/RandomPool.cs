@@ -39,6 +39,7 @@ public class RandomPool<T> : IPool<T> where T : IPooled<T> {
     get {
       if (randomizer.GetCount() > 0 || TryRefill()) {
         T member = randomizer.GetNext();
+        randomizer.Remove(member);
         member.RemovedFromPool();
         return member;
       } else {

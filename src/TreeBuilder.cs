@@ -615,9 +615,6 @@ public class TreeBuilder
 		   case World.SPACE_SHIP:
 				if(inType == SubType.BASIC && inMod == SubModifier.NONE){
 					AddSubs(inChunk, SubType.BASIC, SubModifier.HARD, World.SPACE_SHIP);
-					if(LevelManager.mode == GameMode.Quest){
-						AddSubs(inChunk, SubType.BASIC, SubModifier.QUEST, World.SPACE_SHIP);
-					}
 				}
 		    	if(inType == SubType.CUSTOM && inMod == SubModifier.LONG){
 		    		AddSubs(inChunk, SubType.ARM, SubModifier.LONG, World.SPACE_SHIP);
@@ -677,9 +674,8 @@ public class TreeBuilder
 		if(inWorld == World.ALL){
 			AddChunks(inType, inMod, World.MINE, inRoot);
 			AddChunks(inType, inMod, World.ENGINEERING, inRoot);
+			// The asteroid call also adds the ship and gravity chunks.
 			AddChunks(inType, inMod, World.SPACE_ASTEROID, inRoot);
-			AddChunks(inType, inMod, World.SPACE_SHIP, inRoot);
-			AddChunks(inType, inMod, World.SPACE_GRAVITY, inRoot);
 		}
 
 		for(int j = 0; j < 10; j++)

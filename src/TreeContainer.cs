@@ -265,7 +265,7 @@ public class TreeContainerLink
 #region TreeContainerSet
 /// <summary>
 /// A weighted list of children. totalWeight holds the sum of currentWeight over enabled links and
-/// is only updated by PreTick.
+/// is updated by PreTick and by RemoveLinkAt.
 /// </summary>
 public class TreeContainerSet
 {
@@ -283,6 +283,8 @@ public class TreeContainerSet
 
 	public void RemoveLinkAt(int index)
 	{
+		if (links[index].isEnabled)
+			totalWeight -= links[index].currentWeight;
 		links.RemoveAt(index);
 	}
 

@@ -58,9 +58,9 @@ public class TreeSubchunk : TreeCommon<TreeSubchunk>
 				length = instance.length;
 				poolID = instance.ID;
 
-				// The position is only moved when the piece ends before the agent's pending
-				// activation depth.
-				if (inTotalUnits + length < agent.pendingActivationUnits)
+				// The position is only moved when the piece ends at or before the agent's
+				// pending activation depth.
+				if (inTotalUnits + length <= agent.pendingActivationUnits)
 					instance.transform.position = Vector3.forward * inTotalUnits;
 
 				instance.PostRemovedFromPool(inTotalUnits);

@@ -13,6 +13,7 @@ public class RunTests : Harness
 	const float STEP = 0.02f;
 	GameObject kovo;
 	RestartPanel restart;
+	string level = MINE;
 
 	KovoFinder K { get { return KovoFinder.instance; } }
 
@@ -21,8 +22,8 @@ public class RunTests : Harness
 	/// components KovoFinder finds, and the music manager.</summary>
 	KovoCollision Level(int difficulty = 0, GameMode mode = GameMode.Survival, params int[] chunks)
 	{
-		Application.LoadLevel(MINE);
-		Set(typeof(LevelManager), "mCurrentLevelName", MINE);
+		Application.LoadLevel(level);
+		Set(typeof(LevelManager), "mCurrentLevelName", level);
 		LevelManager.mode = mode;
 		Profile.current.difficulty = difficulty;
 
@@ -188,16 +189,30 @@ public class RunTests : Harness
 		Assert.InRange(placed.Values.Count(id => id == 1009) / (float)placed.Count, 0.6f, 0.83f);
 	}
 
+	[Fact]
+	public void TheTransitionCourseHoldsEachWorldsChunksOnce()
+	{
+		level = LevelManager.TRANSITION;
+		Level(0, GameMode.Survival, 1009, 3009, 4009, 5009);
+		Run(1);
+		List<TreeContainerLink> links = Get<Dictionary<int, TreeContainerSet>>(K.endlessHandler.agent, "setMap")[TreeRoot.GENERAL_SET].links;
+		Assert.Equal(new[] { 1009, 3009, 4009, 5009 }, links.Select(l => l.target.poolID).OrderBy(id => id));
+	}
+
 	[Theory]
 	[InlineData(GameMode.Survival, 81.92f)]
 	[InlineData(GameMode.Quest, 122.88f)]
 	public void SubchunksFillChunksOnlyPastTheModesStart(GameMode mode, float first)
 	{
 		Level(0, mode);
-		Add<TreePooledSubchunk>(Make("Sub"), "ID", 1000);
+		Add<TreePooledSubchunk>(Make("Sub"), "ID", 1000, "subchunkLength", 20.48f);
 		Run(40);
-		Assert.Equal(first, Object.FindSceneObjectsOfType(typeof(TreePooledSubchunk)).Cast<TreePooledSubchunk>()
-			.Select(c => c.transform.position.z).Where(z => z > 0f).Min(), 2);
+		List<float> placed = Object.FindSceneObjectsOfType(typeof(TreePooledSubchunk)).Cast<TreePooledSubchunk>()
+			.Select(c => c.transform.position.z).Where(z => z > 0f).OrderBy(z => z).ToList();
+		Assert.Equal(first, placed[0], 2);
+		// Two fill each chunk, the second ending where the chunk ends.
+		for (int i = 1; i < placed.Count; i++)
+			Assert.Equal(20.48f, placed[i] - placed[i - 1], 2);
 	}
 
 	[Theory]
