@@ -149,6 +149,14 @@ public class QuestFeedback : MonoBehaviour {
 		StartCoroutine(LightFlashes());
 	}
 	
+	public void StopFeedback(Quest myQuest){
+		FeedbackObject feedbackObject = feedbackObjects.Find(
+		  		delegate(FeedbackObject f) { return f.quest == myQuest; });
+		if(feedbackObject != null){
+			StartCoroutine(CleanUp(feedbackObject));
+		}
+	}
+	
 	private IEnumerator LightFlashes(){
 		LightFXManager.Flash(Color.white, 1.0f);
 		yield return new WaitForSeconds(0.15f);

@@ -112,6 +112,7 @@ public class QuestHandler : KovoBehaviour {
 		
 		if (activeQuests.Contains(pQuest)) {
 			totalWeight -= pQuest.chunkGreed;
+			QuestFeedback.instance.StopFeedback(pQuest);
 			pQuest.Deactivate();
 			activeQuests.Remove(pQuest);
 						

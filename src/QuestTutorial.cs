@@ -87,7 +87,7 @@ public class QuestTutorial : MonoBehaviour {
         switch (currentposition)
         {
             case 0:
-                if (Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.RightArrow))
+                if (Input.GetKey(KeyCode.A) || Input.GetKey(KeyCode.LeftArrow))
                 {
                     progressString = "Excellent!";
                     // TutProgress runs 0.25 s later and is called by name, so renaming the method
@@ -96,7 +96,7 @@ public class QuestTutorial : MonoBehaviour {
                 }
                 break;
             case 1:
-                if (Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.LeftArrow))
+                if (Input.GetKey(KeyCode.D) || Input.GetKey(KeyCode.RightArrow))
                 {
                     progressString = "You Rock!";
                     Invoke("TutProgress", DELAYTIME);
@@ -173,8 +173,9 @@ public class QuestTutorial : MonoBehaviour {
         }
 
 
-        // Steps check held keys, but only on frames where some key was newly pressed.
-        if (TutorialActive && Input.anyKeyDown)
+        // Steps check held keys, but only on frames where some key was newly pressed and no
+        // step is already pending.
+        if (TutorialActive && Input.anyKeyDown && !IsInvoking("TutProgress"))
         {
             Tutorial();
         }

@@ -81,6 +81,11 @@ namespace UnityEngine
 		{
 			Engine.sInvokes.RemoveAll(i => i.mOwner == this);
 		}
+
+		public bool IsInvoking(string methodName)
+		{
+			return Engine.sInvokes.Exists(i => i.mOwner == this && i.mMethod == methodName);
+		}
 		#endregion
 
 		public static void print(object message) { Debug.Log(message); }

@@ -253,6 +253,9 @@ public class QuestTests : Harness
 		Assert.DoesNotContain(a, handler.activeQuests);
 		Assert.True(a.isLocked);
 		Assert.Single(QuestLog.GetActiveEntries());
+		// Its sound object goes with it: b's two sources stay.
+		Frames(1);
+		Assert.Equal(2, System.Array.FindAll(Object.FindSceneObjectsOfType(typeof(AudioSource)), o => o.name == "FeedbackObject").Length);
 		Assert.True(handler.ShouldSpawnQuest());
 		Assert.Same(Mine(Quest.Type.Dodge, Quest.Object.RedRock), handler.PickNextQuest());
 		Assert.DoesNotContain("Error:", Log);
@@ -286,6 +289,13 @@ public class QuestTests : Harness
 		begin();
 		Assert.Contains(quest, handler.activeQuests);
 		Assert.False(handler.ShouldSpawnQuest());
+		// The arrows step as A and D do: right is no left step.
+		Press(KeyCode.RightArrow);
+		Frames(10);
+		Assert.Equal(0, quest.currentPoints);
+		Press(KeyCode.LeftArrow);
+		Frames(10);
+		Assert.Equal(1, quest.currentPoints);
 
 		Press(KeyCode.Escape);
 		Assert.False(QuestTutorial.TutorialActive);
