@@ -3,8 +3,7 @@ using UnityEngine;
 public class GraphDifficulty : MonoBehaviour {
 	LineRenderer l;
 	void Start(){
-		// The LineRenderer is created directly rather than added as a component.
-		l = new LineRenderer ();
+		l = gameObject.AddComponent<LineRenderer> ();
 		Debug.Log (l);
 	}
 
