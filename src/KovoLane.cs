@@ -98,17 +98,10 @@ public class KovoLane : KovoBehaviour
 
             float lerpVar;
 
-            // Past SWITCH_TIME the switch finishes: the lane is committed and a hold delay starts
-            // before a held key can switch again.
+            // Past SWITCH_TIME the switch reaches the new lane.
             if (currentSwitchTime > SWITCH_TIME)
             {
                 lerpVar = 1;
-                // Lane changes only here, after the final position is computed from the old lane
-                // plus direction.
-                currentLane += currentSwitchDir;
-                currentSwitchDir = 0;
-                currentSwitchTime = 0;
-                currentHoldSwitchDelay = holdSwitchDelay;
             }
             else
             {
@@ -154,6 +147,16 @@ public class KovoLane : KovoBehaviour
             }
 
             transform.Translate(toPosition - transform.position, Space.World);
+
+            // Unless an obstacle pushed the timer back, the switch finishes past SWITCH_TIME: the
+            // lane is committed and a hold delay starts before a held key can switch again.
+            if (currentSwitchTime > SWITCH_TIME)
+            {
+                currentLane += currentSwitchDir;
+                currentSwitchDir = 0;
+                currentSwitchTime = 0;
+                currentHoldSwitchDelay = holdSwitchDelay;
+            }
         }
         else
         {

@@ -64,8 +64,8 @@ public class KovoMovement : KovoBehaviour {
                         KovoFinder.instance.kovoHealth.TakeDamage(1000, DamageType.Wall, DamageSubType.Impact);
                     }
                 }
-                // The subtraction cancels out, so this sets position to the corrected centre.
-                transform.position = displaced - (displaced - transform.position);
+                // The position moves with the centre, keeping the collider's offset from it.
+                transform.position = displaced - (collider.bounds.center - transform.position);
             }
         }
         // Damage above may disable this component, so the landing check is skipped in that case.

@@ -33,11 +33,13 @@ public class MasterStem : Stem
 			audio.Play();
 		}
 
+		shouldFadeDown = false;
 		bStopped = false;
 	}
 	
 	public override void Stop()
 	{
+		enabled = true;
 		shouldFadeDown = true;
 		audio.volume = maxVolume;
 		bStopped = true;

@@ -47,9 +47,7 @@ public class Mover : Sleeper
 	protected override void OnEnable()
 	{
 		
-		// Zeroing startGlobal puts the moving axis at world 0 on enable, so the value set in
-		// MoveAxisToVector is overwritten.
-		startGlobal = 0;
+		// The moving axis goes back to startGlobal, the position MoveAxisToVector recorded in Awake.
 		initialDelay = 0;
 		
 		switch(moveAxis)

@@ -52,6 +52,8 @@ public class MoverCompactor : Sleeper
 		
 		startPos = transform.position;
 		stopPos = startPos + transform.right * moveLength;
+		currentMoveTime = 0;
+		reverseCount = 0;
 		
 		base.OnEnable();
 	}

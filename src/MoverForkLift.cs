@@ -25,6 +25,7 @@ public class MoverForkLift : Sleeper
 	
 	Vector3 startPos;
 	Vector3 stopPos;
+	Vector3 startLocalPos;
 	float moveTime = 0;
 	float currentMoveTime = 0;
 	
@@ -32,6 +33,7 @@ public class MoverForkLift : Sleeper
 	{
 		initialStart = UnityEngine.Random.Range(0, initialStart);
 		startPos = transform.position;
+		startLocalPos = transform.localPosition;
 		stopPos = startPos + transform.up * moveLength;
 		// With the defaults, 2 / 10 = 0.2 seconds per leg.
 		moveTime = moveLength / moveRate;
@@ -40,10 +42,12 @@ public class MoverForkLift : Sleeper
 
 	protected override void OnEnable()
 	{
-		// The current position becomes the new start, so a piece disabled mid-leg resumes its
-		// travel from that point.
+		// Back at its place in its parent, so a piece disabled mid-leg or at the top starts a fresh
+		// leg up from there.
+		transform.localPosition = startLocalPos;
 		startPos = transform.position;
 		stopPos = startPos + transform.up * moveLength;
+		currentMoveTime = 0;
 		
 		base.OnEnable();
 	}

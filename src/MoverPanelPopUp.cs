@@ -30,6 +30,7 @@ public class MoverPanelPopUp : Sleeper
 
 	Vector3 startPos;
 	Vector3 stopPos;
+	Vector3 startLocalPos;
 	float moveTime = 0;
 	float currentMoveTime = 0;
 	
@@ -37,6 +38,7 @@ public class MoverPanelPopUp : Sleeper
 	{
 		initialStart = UnityEngine.Random.Range(0, initialStart);
 		startPos = transform.position;
+		startLocalPos = transform.localPosition;
 		stopPos = startPos + transform.up * moveLength;
 		moveTime = moveLength / moveRate;
 		currentMoveTime = 0;
@@ -44,10 +46,12 @@ public class MoverPanelPopUp : Sleeper
 
 	protected override void OnEnable()
 	{
+		transform.localPosition = startLocalPos;
 		startPos = transform.position;
 		stopPos = startPos + transform.up * moveLength;
-		// Clears progress so a re-enabled panel starts a fresh leg from its current position.
+		// Clears progress so a re-enabled panel pops up again from its place in its parent.
 		currentMoveTime = 0;
+		reverseCount = 1;
 		base.OnEnable();
 	}
 	

@@ -213,6 +213,24 @@ public class RunTests : Harness
 		Assert.True(placed.Count >= 4);
 		Assert.All(placed, r => Assert.Equal(shown, r.gameObject.active));
 	}
+
+	[Fact]
+	public void MoversStartAgainFromTheirPlaceWhenReenabled()
+	{
+		Level();
+		Vector3 spot = new Vector3(0f, 2f, 50f);
+		System.Func<string, GameObject> placed = name => { GameObject go = Make(name); go.transform.position = spot; return go; };
+		Sleeper[] movers = { Add<Mover>(placed("Mover"), "moveAxis", Mover.MoveAxis.Y), Add<MoverForkLift>(placed("Lift")),
+			Add<MoverPanelPopUp>(placed("Panel"), "initialStart", 0f), Add<MoverCompactor>(placed("Compactor"), "initialStart", 0f) };
+		Run(125);
+		Assert.All(movers, m => Assert.NotEqual(spot, m.transform.position));
+		foreach (Sleeper m in movers) {
+			m.enabled = false;
+			m.enabled = true;
+		}
+		Run(1);
+		Assert.All(movers, m => Assert.InRange((spot - m.transform.position).magnitude, 0f, 0.05f));
+	}
 	#endregion
 
 	#region J20 steering
@@ -270,6 +288,28 @@ public class RunTests : Harness
 		Run(40);
 		Hold(KeyCode.A, 8);
 		Assert.Equal(0f, kovo.transform.position.x, 3);
+	}
+
+	[Fact]
+	public void LaneSwitchHeldByAWallOnItsLastStepEndsInTheLaneAndKovoStepsOntoALedge()
+	{
+		Level();
+		Run(5);
+		// At a 0.04 physics step the last step of a switch still moves; a wall comes beside the new lane just before it.
+		Time.fixedDeltaTime = 0.04f;
+		try {
+			Hold(KeyCode.A, 6);
+			Box(Make("Wall"), 13, new Vector3(-2f, 2f, kovo.transform.position.z + 0.5f), new Vector3(0.4f, 2f, 2f));
+			Run(40);
+		} finally { Time.fixedDeltaTime = STEP; }
+		Assert.Equal(-1.5f, kovo.transform.position.x, 3);
+		// In a speed zone Kovo's own wall check meets a ledge he grazes just beyond the reach of the rush's check.
+		Touch(Zone(kovo.transform.position.z, 100f, z => Add<ZoneSpeed>(z, "amount", 40f)));
+		Run(1);
+		float face = kovo.transform.position.z + K.kovoRush.velocity * STEP + 0.85f;
+		Box(Make("Ledge"), 13, new Vector3(-1.5f, 1.75f, face + 10f), new Vector3(1f, 1.5f, 20f));
+		Assert.True(RunUntil(() => kovo.transform.position.y > 2.5f, 30));
+		Assert.True(K.kovoHealth.isAlive);
 	}
 	#endregion
 
@@ -525,6 +565,27 @@ public class RunTests : Harness
 		Assert.Equal(0.2f, master.volume, 3);
 		Assert.Equal(0.2f, bass.volume, 3);
 		Assert.DoesNotContain("Error:", Log);
+	}
+
+	[Fact]
+	public void MenuRadioAddedAgainWhileFadingPlaysOnAndFadesWhenRemovedOnceMore()
+	{
+		Make("Credits Panel").AddComponent<AudioSource>();
+		GameObject music = Make("Music");
+		MenuMusicManager menu = Add<MenuMusicManager>(music, "masterStem", Stem<MasterStem>(music, "Radio", true),
+			"slaveStems", Enumerable.Range(0, 5).Select(i => Stem<SlaveStem>(music, "Stem" + i, false)).ToArray());
+		AudioSource radio = menu.masterStem.audio;
+		menu.ChangeMusicStates(MenuMusicManager.MenuMusicState.FLAMINGOCRUSH);
+		Frames(10);
+		menu.ChangeMusicStates(MenuMusicManager.MenuMusicState.WUBOVERHEAD);
+		Frames(60);
+		Assert.Equal(menu.masterStem.maxVolume, radio.volume);
+		menu.ChangeMusicStates(MenuMusicManager.MenuMusicState.FLAMINGOCRUSH);
+		Frames(60);
+		menu.ChangeMusicStates(MenuMusicManager.MenuMusicState.WUBOVERHEAD);
+		menu.ChangeMusicStates(MenuMusicManager.MenuMusicState.FLAMINGOCRUSH);
+		Frames(60);
+		Assert.True(radio.volume <= 0f);
 	}
 	#endregion
 }
