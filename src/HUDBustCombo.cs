@@ -70,6 +70,7 @@ public class HUDBustCombo : HUDLabelAnimated<HUDBustCombo>
 
     IEnumerator Explosion()
     {
+        degreeOfAwesome = GetDegree(lastpValue);
         DisplayCombo(lastpValue);
         hangTime = BOUNCETIME;
         yield return new WaitForSeconds(BOUNCETIME);

@@ -90,7 +90,8 @@ public class HUDHealthBar : UISlider
         if (enabled && pValue != lastValue)
         {
             sliderValue = pValue;
-            // A rise flashes green, a fall red.
+            // A rise flashes green, a fall red; a new flash replaces the one still fading.
+            StopAllCoroutines();
             if (pValue > lastValue) StartCoroutine(HealthFlash(Color.green));
             else StartCoroutine(HealthFlash(Color.red));
             lastValue = pValue;

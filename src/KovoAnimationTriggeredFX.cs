@@ -52,6 +52,7 @@ public class KovoAnimationTriggeredFX : KovoBehaviour
     public override void KovoRespawned()
     {
         needToSetFootstepMaterial = true;
+        bFirstJump = true;
     }
 
     // Public Methods - > called by animations
@@ -89,8 +90,7 @@ public class KovoAnimationTriggeredFX : KovoBehaviour
             needToSetFootstepMaterial = false;
         }
 
-        // The first landing and jump of a life are silent; the flag is never set back to true
-        // here.
+        // The first landing and jump of a life are silent; a respawn sets the flag back to true.
         if (!bFirstJump)
         {
             myAudioSource.PlayOneShot(landingSound);

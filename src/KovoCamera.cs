@@ -33,9 +33,9 @@ public abstract class KovoCamera : KovoBehaviour
 
     public virtual void Shake(float inIntensity)
     {
-        // The intensity multiplier is the same at any speed, since both Lerp ends are the high
-        // constant, so a hit of 1 always gives 0.175.
-        float intensity = inIntensity * Mathf.Lerp(SHAKE_INTENSITY_MULTIPLIER_HIGH, SHAKE_INTENSITY_MULTIPLIER_HIGH, KovoFinder.instance.kovoRush.velocityPercent);
+        // The intensity multiplier grows with speed, so a hit of 1 gives 0.07 at the lowest speed
+        // and 0.175 at the highest.
+        float intensity = inIntensity * Mathf.Lerp(SHAKE_INTENSITY_MULTIPLIER_LOW, SHAKE_INTENSITY_MULTIPLIER_HIGH, KovoFinder.instance.kovoRush.velocityPercent);
 
         // A new shake during a running one keeps the stronger of the two, then scales by the
         // profile setting clamped to 0..1, so zero turns shaking off.
@@ -49,9 +49,9 @@ public abstract class KovoCamera : KovoBehaviour
 
         if (currentShakeTime > 0)
         {
-            // The sine eases the fade: at the start the time ratio is 1 and intensity is 0, and it
-            // rises towards the peak as the timer nears zero.
-            shakeIntensity = Mathf.Lerp(peakShakeIntensity, 0, Mathf.Sin((Mathf.PI * 0.5f) * (currentShakeTime / SHAKE_TIME)));
+            // The sine eases the fade: at the start the time ratio is 1 and intensity is the peak,
+            // and it falls towards zero as the timer nears zero.
+            shakeIntensity = Mathf.Lerp(0, peakShakeIntensity, Mathf.Sin((Mathf.PI * 0.5f) * (currentShakeTime / SHAKE_TIME)));
 
             // Tilting a forward vector of length 10 by at most the intensity on x and y gives only
             // a small random rotation.

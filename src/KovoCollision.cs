@@ -30,6 +30,11 @@ public class KovoCollision : KovoBehaviour
 
     void FixedUpdate()
     {
+        // The ambient-sound grace timer counts down in physics time, so overlaps present at
+        // (re)spawn do not start sounds.
+        if (IgnoreAmbientSoundsTimer > 0)
+			IgnoreAmbientSoundsTimer -= Time.fixedDeltaTime;
+
         for (int i = 0; i < currentZones.Count; i++)
             currentZones[i].ZoneStay(this);
     }
@@ -67,11 +72,6 @@ public class KovoCollision : KovoBehaviour
         {
             Debug.LogWarning ("OnTriggerEnter() for '" + inCollider.name + "' missing arg:" + error.ParamName, inCollider);
         }
-        
-        // The ambient-sound grace timer counts down only on trigger entries, so overlaps present
-        // at (re)spawn do not start sounds.
-        if (IgnoreAmbientSoundsTimer > 0)
-			IgnoreAmbientSoundsTimer -= Time.fixedDeltaTime;
     }
 
     void OnTriggerExit(Collider inCollider)
