@@ -29,6 +29,8 @@ public class BustAFriendScreen : ScrollScreen<BustAFriendEntry>
 	{
 		public SortType type;
 		public int ascending = 1;
+		// The shown name of each challenge's sender, as CreateTree finds it.
+		public Dictionary<TGIAPI.Challenge, string> names = new Dictionary<TGIAPI.Challenge, string>();
 		
 		public ChallengeComparer (SortType pType = SortType.Vengeance) { type = pType; }
 		
@@ -37,9 +39,7 @@ public class BustAFriendScreen : ScrollScreen<BustAFriendEntry>
 			switch (type)
 			{
 			case SortType.FriendName:
-				// Parses both user ids as integers, so a non-numeric id throws here; the order is
-				// numeric id, not name.
-				return ascending * (System.Convert.ToInt32(first.fromuser) - System.Convert.ToInt32(second.fromuser));
+				return ascending * string.Compare(names[first], names[second], System.StringComparison.OrdinalIgnoreCase);
 			case SortType.World:
 				return ascending * (first.world - second.world);
 			case SortType.Score:
@@ -132,6 +132,7 @@ public class BustAFriendScreen : ScrollScreen<BustAFriendEntry>
 		challengeTree = new StringPermutationTree<TGIAPI.Challenge> ();
 		Dictionary<string, TGIAPI.Challenge> challenges = BustAFriendManager.receivedChallenges;
 		Dictionary<string, TGIAPI.Friend> names = BustAFriendManager.instance.friendsByID;
+		comparer.names.Clear();
 		
 		// add all challenges to the permutation tree by name
 		foreach (var value in challenges.Values)
@@ -146,6 +147,7 @@ public class BustAFriendScreen : ScrollScreen<BustAFriendEntry>
 					name = GetUsername(value);
 				
 				challengeTree.Add(name, value, false);
+				comparer.names[value] = name;
 			}
 		}
 	}

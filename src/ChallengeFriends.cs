@@ -89,6 +89,7 @@ public class ChallengeFriends : ActivateChildrenToggle
         ResponseObject iResponse = pObject as ResponseObject;
         if (iResponse == null)
         {
+            ReceiveEnd();
             return;
         }
  
@@ -96,6 +97,10 @@ public class ChallengeFriends : ActivateChildrenToggle
         {
             ChallengeWait.ReceiveChallenges(ReceiveResponse, ReceiveEnd);
         }      
+        else
+        {
+            ReceiveEnd();
+        }
     }
 
     /// <summary>
@@ -158,8 +163,8 @@ public class ChallengeFriends : ActivateChildrenToggle
             }
         }
 
-        // Remaining entries are filled with random friends to challenge.
-        while (iIndex < entries.Length)
+        // Remaining entries are filled with random friends to challenge, while there are any.
+        while (iIndex < entries.Length && BustAFriendManager.instance.friends.Count > 0)
         {
             entries[iIndex].Change(RandomFriend());
             iIndex ++;

@@ -16,7 +16,7 @@ public class SelectFriendScreen : ScrollScreen<SelectFriendEntry> {
 	[SerializeField]	ActivateChildrenToggle idlePanel;
 	bool					visible;
 	SelectFriendEntry selectedEntry;
-	StringPermutationTree<TGIAPI.Friend> friendTree;
+	StringPermutationTree<TGIAPI.Friend> friendTree = new StringPermutationTree<TGIAPI.Friend>();
 
 	// Static Functions
 	public static void Populate() {

@@ -47,6 +47,9 @@ public class SocialAppBrowser : WebBrowser<SocialAppBrowser>
 
     public override void LoadURLInternal()
     {
+        // A handler still waiting from an earlier load, e.g. one closed with Escape, is taken off first.
+        view.LoadFinished -= ShowState;
+        view.URLChanged -= HideState;
         view.LoadFinished += ShowState;
         view.LoadProgress += StartProgress;
         view.URLChanged += HideState;

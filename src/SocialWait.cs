@@ -31,6 +31,8 @@ public class SocialWait : WaitPanel<SocialWait.Key, SocialState, SocialWidget, S
 
     static LORDATIXResponseDelegate responseDel;
     static WaitPanel<SocialWait.Key, SocialState, SocialWidget, SocialWait>.StateEndDelegate endDel;
+    // Whether the friend request now running is the persist retry.
+    static bool persisted;
 
     static SocialWait()
     {
@@ -131,6 +133,8 @@ public class SocialWait : WaitPanel<SocialWait.Key, SocialState, SocialWidget, S
 
         Debug.Log("Getting Friends");
         responseDel = pResponse;
+        endDel = pEnd;
+        persisted = false;
         singleton.Activate(Key.FriendTimeout, pEnd);
         singleton.StartCoroutine(TGIAPI.instance.GetFriends(new LORDATIXResponseDelegate(ConfirmFriends)));
     }
@@ -138,9 +142,9 @@ public class SocialWait : WaitPanel<SocialWait.Key, SocialState, SocialWidget, S
     static void ConfirmFriends(object pObject)
     {
         // An empty friend list counts as not ready yet: the persist sequence runs and, when its
-        // timeout step is reached, calls GetFriends again, so the retries only stop once friends
-        // arrive.
-        if(BustAFriendManager.instance.friends.Count == 0)
+        // timeout step is reached, calls GetFriends once again; that retry's answer is confirmed as
+        // it is, friends or none.
+        if(BustAFriendManager.instance.friends.Count == 0 && !persisted)
             singleton.Activate(Key.PersistTimeout);
         else
         {
@@ -188,10 +192,13 @@ public class SocialWait : WaitPanel<SocialWait.Key, SocialState, SocialWidget, S
 
     protected override void OnStateChange(SocialState pState)
     {
-        // Reaching the persist timeout step restarts the friend request with the stored callbacks
-        // instead of showing a timeout.
+        // Reaching the persist timeout step restarts the friend request once with the stored
+        // callbacks instead of showing a timeout.
         if(pState == SocialState.PersistTimeout)
+        {
             SocialWait.GetFriends(responseDel, endDel);
+            persisted = true;
+        }
         else
             base.OnStateChange(pState);
     }

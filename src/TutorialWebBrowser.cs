@@ -2,9 +2,12 @@ using UnityEngine;
 
 public class TutorialWebBrowser : WebBrowser<TutorialWebBrowser> {
 	/// <summary>
-	/// Each handler removes itself, so each fires at most once per call.
+	/// Each handler removes itself, so each fires at most once per call; one still waiting from an
+	/// earlier call is taken off first.
 	/// </summary>
 	public override void LoadURLInternal(){
+		view.LoadFinished-=ShowState;
+		view.URLChanged-=HideState;
 		view.LoadFinished+=ShowState;
 		view.URLChanged+=HideState;
 	}

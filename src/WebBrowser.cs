@@ -108,6 +108,10 @@ public abstract class WebBrowser<TagType> : DialogPanelWithFadeout
     //[SendMessage]
     void OnDestroy()
     {
+        // Only the live instance owns the view; a second one that destroyed itself in Awake leaves it.
+        if(singleton != this)
+            return;
+
         // Clearing the singleton lets a later instance take its place.
         UWKCore.RemoveView(view);
         singleton = null;

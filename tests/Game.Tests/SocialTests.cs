@@ -132,10 +132,18 @@ public class SocialTests : Harness
 		Friend("ann", "Ann", "Lee");
 		Player("bob", link: false);
 		Menu();
+		// A second web view of the same kind gives way to the first.
+		Object.Instantiate(browser.gameObject);
 		FetchSocialData();
 		Assert.False(FacebookWidget.linked);
 		Assert.Empty(instance.friends);
 
+		// The person closes the sign-in page once with Escape and opens it again.
+		facebook.gameObject.SendMessage("OnClick");
+		Frames(2);
+		Engine.HoldKey(KeyCode.Escape, true);
+		try { Frames(1); } finally { Engine.HoldKey(KeyCode.Escape, false); }
+		Assert.False(DialogPanel.IsTop(browser));
 		facebook.gameObject.SendMessage("OnClick");
 		Frames(2);
 		UWKView tView = Get<UWKView>(browser, "view");
@@ -149,6 +157,7 @@ public class SocialTests : Harness
 		Assert.False(DialogPanel.IsTop(browser));
 		Assert.Equal("Ann Lee", instance.friends[0].Name);
 		Assert.Single(Get<List<SelectFriendEntry>>(selectFriend, "list"));
+		Assert.Single(Log.Split("Getting Friends").Skip(1));
 
 		facebook.gameObject.SendMessage("OnClick");
 		Assert.True(DialogPanel.IsTop(disconnect));
@@ -160,12 +169,12 @@ public class SocialTests : Harness
 	}
 
 	[Fact]
-	public void LinkedPlayerWithoutFriendsKeepsAskingUntilAFriendLinks()
+	public void LinkedPlayerWithoutFriendsAsksOnceMoreSoAFriendLinkingMeanwhileIsFound()
 	{
 		Player("bob");
 		Menu();
 		Make("Requester").AddComponent<BustAFriendRequester>().GetAllSocialData();
-		Frames(12 * 30);
+		Frames(5 * 30);
 		Assert.True(FacebookWidget.linked);
 		Assert.Equal(SocialState.PersistRequest, LinkedWidget<SocialState, SocialWidget>.state);
 		Assert.Empty(leaderBoards.leaderboards);
@@ -268,6 +277,11 @@ public class SocialTests : Harness
 		Assert.Equal(new[] { "ann", "andy" }, Senders(Shown<BustAFriendEntry>(inbox)));
 		inbox.SendMessage("OnSort", 2);
 		Assert.Equal(new[] { "andy", "ann" }, Senders(Shown<BustAFriendEntry>(inbox)));
+		// The name column (0) sorts by the shown name.
+		inbox.SendMessage("OnSort", (object)0);
+		Assert.Equal(new[] { "andy", "ann" }, Senders(Shown<BustAFriendEntry>(inbox)));
+		inbox.SendMessage("OnSort", (object)0);
+		Assert.Equal(new[] { "ann", "andy" }, Senders(Shown<BustAFriendEntry>(inbox)));
 		inboxSearch.SendMessage("OnInput", "ann\n");
 		BustAFriendEntry tEntry = Shown<BustAFriendEntry>(inbox).Single();
 		Assert.Equal("\"Beat that!\"", Get<UILabel>(tEntry, "tauntLabel").text);
@@ -345,6 +359,50 @@ public class SocialTests : Harness
 		ScoreScreen.Display();
 	}
 
+	/// <summary>The score screen's panel of two friends to challenge, with its collider.</summary>
+	static ChallengeFriends ChallengeFriendsPanel(ScoreCardScreen pCards, out ChallengeFriendsEntry[] pEntries)
+	{
+		ActivateChildrenToggle tPanel = Toggle("Challenges");
+		pEntries = Enumerable.Range(0, 2).Select(i =>
+		{
+			GameObject tEntry = Make("Entry", tPanel.gameObject);
+			return Add<ChallengeFriendsEntry>(tEntry, "scoreLabel", Label(tEntry), "nameLabel", Label(tEntry), "image", Texture(tEntry),
+				"newChallengePanel", Make("New", tEntry), "challengeThemPanel", Make("Them", tEntry), "scorePanel", Make("Score", tEntry));
+		}).ToArray();
+		GameObject tObject = Make("ChallengeFriends");
+		tObject.AddComponent<BoxCollider>();
+		return Add<ChallengeFriends>(tObject, "entries", pEntries, "offlinePanel", Toggle("Offline"),
+			"challengesPanel", tPanel, "socialPanel", Toggle("Social"), "scoreCardScreen", pCards);
+	}
+
+	[Fact]
+	public void APlayerWithoutFriendsGetsTheFriendScreensEmptyAndAFailedFetchFreesThePanel()
+	{
+		Player("bob");
+		Menu();
+		selectFriend.OnActivate();
+		Assert.Empty(Shown<SelectFriendEntry>(selectFriend));
+		// After the one retry, challenges and boards come though no friend does.
+		FetchSocialData();
+
+		ChallengeFriendsEntry[] tEntries;
+		ChallengeFriends tFriends = ChallengeFriendsPanel(null, out tEntries);
+		tFriends.Activate(true);
+		Assert.False(tFriends.collider.enabled);
+		Assert.True(FramesUntil(() => Get<ActivateChildrenToggle>(tFriends, "challengesPanel").activated && tFriends.collider.enabled, 15 * 30));
+		Assert.Equal(SocialState.FriendsSuccess, LinkedWidget<SocialState, SocialWidget>.state);
+		Assert.False(Get<UILabel>(tEntries[0], "nameLabel").enabled);
+
+		// The player logs in elsewhere, so this session's fetch fails.
+		PlayerInfo tElsewhere;
+		GameServer.Login("bob", PASSWORD, true, out tElsewhere);
+		tFriends.Activate(true);
+		Assert.False(tFriends.collider.enabled);
+		Assert.True(FramesUntil(() => tFriends.collider.enabled, 15 * 30));
+		Assert.Equal(SocialState.FriendsFailure, LinkedWidget<SocialState, SocialWidget>.state);
+		Assert.DoesNotContain("Error:", Log);
+	}
+
 	[Fact]
 	public void ChallengeFriendsPlaysAChallengeThenTheWinSendsATauntAndDeletesIt()
 	{
@@ -362,15 +420,9 @@ public class SocialTests : Harness
 		GameObject tCards = Make("ScoreCardScreen");
 		GameObject tCard = Make("Card", Make("Grid", tCards));
 		ScoreCardScreen tCardScreen = Add<ScoreCardScreen>(tCards, "masterEntry", Add<ScoreCardEntry>(tCard, "label", Label(tCard)), "label", Label(tCards));
-		ActivateChildrenToggle tPanel = Toggle("Challenges");
-		ChallengeFriendsEntry[] tEntries = Enumerable.Range(0, 2).Select(i =>
-		{
-			GameObject tEntry = Make("Entry", tPanel.gameObject);
-			return Add<ChallengeFriendsEntry>(tEntry, "scoreLabel", Label(tEntry), "nameLabel", Label(tEntry), "image", Texture(tEntry),
-				"newChallengePanel", Make("New", tEntry), "challengeThemPanel", Make("Them", tEntry), "scorePanel", Make("Score", tEntry));
-		}).ToArray();
-		ChallengeFriends tFriends = Add<ChallengeFriends>(Make("ChallengeFriends"), "entries", tEntries, "offlinePanel", Toggle("Offline"),
-			"challengesPanel", tPanel, "socialPanel", Toggle("Social"), "scoreCardScreen", tCardScreen);
+		ChallengeFriendsEntry[] tEntries;
+		ChallengeFriends tFriends = ChallengeFriendsPanel(tCardScreen, out tEntries);
+		ActivateChildrenToggle tPanel = Get<ActivateChildrenToggle>(tFriends, "challengesPanel");
 		tFriends.Activate(true);
 		Assert.True(FramesUntil(() => tPanel.activated));
 		Assert.Equal("Ann\nLee", Get<UILabel>(tEntries[0], "nameLabel").text);
