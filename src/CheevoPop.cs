@@ -26,7 +26,8 @@ public class CheevoPop : MonoBehaviour {
                 if (cheevoWindow != null){
                     // Adds the component if the tagged window lacks it; the throw afterwards
                     // covers a failed lookup.
-                    _instance = cheevoWindow.GetComponent<CheevoPop>() ?? cheevoWindow.AddComponent<CheevoPop>();
+                    _instance = cheevoWindow.GetComponent<CheevoPop>();
+                    if (_instance == null) _instance = cheevoWindow.AddComponent<CheevoPop>();
                     if (_instance == null) {
                         throw new System.InvalidOperationException("Could not locate CheevoPop at this time.");
                     }
@@ -83,6 +84,8 @@ public class CheevoPop : MonoBehaviour {
         Invoker();
     }
     private void PopDown(float inTime){
+        // A dismissal still pending from an earlier popup would slide this one away early.
+        CancelInvoke();
         Invoke("Invoker", inTime);
     }
     private void Invoker(){
@@ -97,7 +100,7 @@ public class CheevoPop : MonoBehaviour {
             if (timer >= 0){
                 // timer counts down from TIMERCONST to 0, so the hermite moves from startVec.x
                 // toward goal over half a second.
-                float lerper = Mathfx.Hermite(goal, startVec.x, timer);
+                float lerper = Mathfx.Hermite(goal, startVec.x, timer / TIMERCONST);
                 gPar.transform.localPosition = new Vector3(lerper, startVec.y, startVec.z);
                 timer -= Time.deltaTime; 
             }

@@ -56,7 +56,7 @@ public class GameModeButton : MonoBehaviour
 		if(enabled)
 		{
 			float endAlpha = isOver ? 1.0f : 0.0f;
-			TweenAlpha.Begin(gameObject, glowDuration, endAlpha).method = UITweener.Method.EaseInOut;
+			TweenAlpha.Begin(glow.gameObject, glowDuration, endAlpha).method = UITweener.Method.EaseInOut;
 		}
 	}
 	// - - -

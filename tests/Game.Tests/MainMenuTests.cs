@@ -96,10 +96,16 @@ public class MainMenuTests : Harness
 		GameObject button = Make("Quest Button");
 		Add<SendMessageToTargets>(button, "groupName", "WorldSelect", "messageName", "OnModeSwitch", "parameterType",
 			MessageToTargets.BasicTypes.Int, "parameterValue", "1", "targetObjects", new List<GameObject> { panel });
-		Add<GameModeButton>(button, "triggerObject", panel);
+		UITexture glow = Child<UITexture>(button, "Glow");
+		glow.alpha = 0f;
+		GameModeButton mode = Add<GameModeButton>(button, "triggerObject", panel, "glow", glow);
 		LevelManager.mode = GameMode.Survival;
 		Frames(1);
 
+		// Pointing at the button lights its glow.
+		mode.SendMessage("OnHover", true);
+		Frames(10);
+		Assert.Equal(1f, glow.alpha);
 		button.SendMessage("OnClick");
 
 		Assert.Equal(GameMode.Quest, LevelManager.mode);

@@ -331,7 +331,10 @@ public class QuestTests : Harness
 		Hit(nuke);
 		Assert.Contains(41, Profile.current.cheevos);
 		Assert.Equal(Localizer.GiveText("CHEEVO_NUKES", null), panel.transform.Find("Achievement Window/Title").GetComponent<UILabel>().text);
-		Frames(30);
+		// The popup slides in from its start at 0.85.
+		Frames(1);
+		Assert.InRange(panel.transform.localPosition.x, 0.8f, 0.85f);
+		Frames(29);
 		Assert.Equal(-0.45f, panel.transform.localPosition.x, 2);
 		Frames(90);
 		Assert.Equal(0.8f, panel.transform.localPosition.x, 2);
