@@ -71,7 +71,7 @@ public class CheevoIconHandler : MonoBehaviour {
 
 	protected void Awake() {
         // The first handler wins; later ones remove only this component.
-        if (_instance == null) {
+        if (_instance == null || _instance == this) {
             BuildIconMap();
             _instance = this;
         } else {

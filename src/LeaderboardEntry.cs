@@ -65,7 +65,7 @@ public class LeaderboardEntry : ScrollEntry
 		{
 			if (compare)
 			{
-				name.text = info.firstname + info.lastname;
+				name.text = info.firstname + " " + info.lastname;
 				image.material = defaultMaterial;
 			}
 			else

@@ -79,7 +79,7 @@ public class MenuMusicManager : MusicManager
 				AddStem(MenuMusicManager.STEM.GUITAR);
 				AddStem(MenuMusicManager.STEM.BEAT);
 				AddStem(MenuMusicManager.STEM.SATELITTE);
-				FadeStem(MenuMusicManager.STEM.SATELITTE, slaveStems[3].maxVolume * 0.82f);
+				FadeStem(MenuMusicManager.STEM.SATELITTE, slaveStems[(int)MenuMusicManager.STEM.SATELITTE].maxVolume * 0.82f);
 				RemoveStem(MenuMusicManager.STEM.RADIO);
 				break;
 				

@@ -26,6 +26,7 @@ public class PopupManager : MonoBehaviour
             {
                 // create a persistent game object to house the script
                 _instance = new GameObject("PopupManager").AddComponent<PopupManager>();
+                _instance.lastTime = Time.realtimeSinceStartup;
                 DontDestroyOnLoad(_instance.gameObject);
             }
             return _instance;

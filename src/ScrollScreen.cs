@@ -81,7 +81,7 @@ public abstract class ScrollScreen<T> : DialogPanelWithFadeout where T : ScrollE
 		if(grid != null && marquee) {
 			float value = unitPerSecond * Time.deltaTime;
 			Vector3 localPosition = grid.transform.localPosition;
-			localPosition.x += value;
+			localPosition.x -= value;
 			// Once the grid has moved left past its full width it jumps back to one cell to the
 			// right.
 			if(localPosition.x < -grid.totalWidth)

@@ -40,7 +40,7 @@ public class SinusoidialTimeDependence : IgnoreTimeScale
 		// phaseShift is a fraction of a period; 0.75 starts the sine at its peak, making the
 		// initial rate 1.
 		float timeShift = phaseShift * wavelength;
-		float theta = REVOLUTION * (timeElapsed / wavelength - timeShift);
+		float theta = REVOLUTION * (timeElapsed - timeShift) / wavelength;
 		rate = amplitude * Mathf.Sin(theta) + displacement;
 	}
 

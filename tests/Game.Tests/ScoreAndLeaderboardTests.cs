@@ -384,12 +384,12 @@ public class ScoreAndLeaderboardTests : Harness
 
 		board.gameObject.SendMessage("OnGlobalToggle");
 		Assert.True(FramesUntil(() => Rows(board).Count == 2));
-		Assert.Equal(new List<string> { "#1 Ann Friend 3,000", "#2 PatPlayer 1,234 *" }, Rows(board));
+		Assert.Equal(new List<string> { "#1 Ann Friend 3,000", "#2 Pat Player 1,234 *" }, Rows(board));
 
 		// The player is 62nd of everyone, but the friends board is fetched from its top.
 		board.gameObject.SendMessage("OnRelativeToggle");
 		Frames(5);
-		Assert.Equal(new List<string> { "#1 Ann Friend 3,000", "#2 PatPlayer 1,234 *" }, Rows(board));
+		Assert.Equal(new List<string> { "#1 Ann Friend 3,000", "#2 Pat Player 1,234 *" }, Rows(board));
 		Assert.Equal(0.5f, Get<UIScrollBar>(board, "scrollBar").scrollValue);
 		Assert.Equal("Friends: around me", Get<UILabel>(board, "watermarkLabel").text);
 		Assert.DoesNotContain("Error:", Log);
