@@ -3,7 +3,7 @@ using TGIAPI;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 8: accounts and wait panels against the back-end stand-in (J7-J10).</summary>
+/// <summary>Accounts and wait panels against the back-end stand-in.</summary>
 public class AccountTests : Harness
 {
 	readonly UILabel mWaitLabel;
@@ -64,7 +64,7 @@ public class AccountTests : Harness
 		return parent;
 	}
 
-	#region J7 create an account
+	#region create an account
 	[Fact]
 	public void CreateAccountLogsInThenReservesOrSubmitsSerial()
 	{
@@ -132,7 +132,7 @@ public class AccountTests : Harness
 	}
 	#endregion
 
-	#region J8 log in, remember me, log out
+	#region log in, remember me, log out
 	[Fact]
 	public void LoginRememberedThenLogoutAndNextMenuIntroLogsInAgain()
 	{
@@ -239,7 +239,7 @@ public class AccountTests : Harness
 	}
 	#endregion
 
-	#region J9 recover a password, update the account
+	#region recover a password, update the account
 	[Fact]
 	public void PasswordRetrieveByKnownAndUnknownEmail()
 	{
@@ -293,7 +293,7 @@ public class AccountTests : Harness
 	}
 	#endregion
 
-	#region J10 wait panels
+	#region wait panels
 	[Fact]
 	public void WaitPanelWithoutAnswerShowsTimeoutThenEnds()
 	{

@@ -4,7 +4,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 9: the main menu and its panels (J11-J18).</summary>
+/// <summary>The main menu and its panels.</summary>
 public class MainMenuTests : Harness
 {
 	static T Child<T>(GameObject parent, string name) where T : Component
@@ -33,7 +33,7 @@ public class MainMenuTests : Harness
 		PurchaseWidget.ChangeStates(owned);
 	}
 
-	#region J11 intro
+	#region intro
 	/// <summary>The menu's intro with what it hands on to.</summary>
 	static Skip Intro()
 	{
@@ -84,7 +84,7 @@ public class MainMenuTests : Harness
 	}
 	#endregion
 
-	#region J12 mode and world select
+	#region mode and world select
 	[Fact]
 	public void ModeAndWorld_QuestInTheMineStartsTheRunAndSavesTheProfile()
 	{
@@ -312,7 +312,7 @@ public class MainMenuTests : Harness
 	}
 	#endregion
 
-	#region J13-J16 difficulty, achievements, quests
+	#region difficulty, achievements, quests
 	static DifficultyPanel DifficultyPanel(out UICheckbox[] boxes)
 	{
 		GameObject panel = Make("Difficulty");
@@ -420,7 +420,7 @@ public class MainMenuTests : Harness
 	}
 	#endregion
 
-	#region J17 tutorials and external pages
+	#region tutorials and external pages
 	[Fact]
 	public void ExternalPages_LandingAndTutorialLinksOpenTheirAddresses()
 	{
@@ -538,7 +538,7 @@ public class MainMenuTests : Harness
 	}
 	#endregion
 
-	#region J18 pause, paste, version
+	#region pause, paste, version
 	[Fact]
 	public void Pause_EscapePausesAndPResumes()
 	{

@@ -3,7 +3,7 @@ using TGIAPI;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 14: buying the full game or entering a serial against the unpaid billing stand-in (J35).</summary>
+/// <summary>Buying the full game or entering a serial against the unpaid billing stand-in.</summary>
 public class PurchaseTests : Harness
 {
 	readonly UILabel mWaitLabel;
@@ -62,7 +62,7 @@ public class PurchaseTests : Harness
 		return popup;
 	}
 
-	// J35: Buy now reserves the full game and opens the checkout; closing it asks for owned games. The
+	// Buy now reserves the full game and opens the checkout; closing it asks for owned games. The
 	// stand-in owns none, so the refusal shows and the copy stays locked; a test's own SetOwned makes the
 	// same close authenticate, open the bought levels and close the popup.
 	[Theory]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 11, quests and achievements (J26-J28): quests spawned by the course, taken by a bust, fed by
+/// Quests and achievements: quests spawned by the course, taken by a bust, fed by
 /// bounties, zones and timers, completed into the profile, shown in the log and dialog, abandoned while
 /// paused; the tutorial quest; achievements from points, quests and survival, and the finale unlock.
 /// </summary>
@@ -141,7 +141,7 @@ public class QuestTests : Harness
 	}
 	#endregion
 
-	#region J26 quests
+	#region quests
 	[Fact]
 	public void QuestSpawnsInTheCourse_IsTakenByABust_CompletesByBountiesAndIsSaved()
 	{
@@ -268,7 +268,7 @@ public class QuestTests : Harness
 	}
 	#endregion
 
-	#region J27 tutorial
+	#region tutorial
 	[Fact]
 	public void TutorialQuest_EscapeLeavesIt_ElseItStepsThroughItsSixKeyPromptsAndEnds_ThenQuestsSpawnAgain()
 	{
@@ -335,7 +335,7 @@ public class QuestTests : Harness
 	}
 	#endregion
 
-	#region J28 achievements
+	#region achievements
 	[Fact]
 	public void BustPointsUnlockAnAchievement_IntoTheSavedProfile_WithItsPopup()
 	{

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J19-J25, a run. The tests play the engine: they build the mine level's objects, hold keys, move Kovo by
+/// A run. The tests play the engine: they build the mine level's objects, hold keys, move Kovo by
 /// his rigidbody's velocity after each physics step and deliver the triggers physics would.
 /// </summary>
 public class RunTests : Harness
@@ -138,7 +138,7 @@ public class RunTests : Harness
 	}
 	#endregion
 
-	#region J19 course
+	#region course
 	[Fact]
 	public void CourseIsPlacedAheadAndRecycled()
 	{
@@ -248,7 +248,7 @@ public class RunTests : Harness
 	}
 	#endregion
 
-	#region J20 steering
+	#region steering
 	[Fact]
 	public void KeysRushBrakeJumpSwitchLaneAndCamera()
 	{
@@ -328,7 +328,7 @@ public class RunTests : Harness
 	}
 	#endregion
 
-	#region J21 busting
+	#region busting
 	[Fact]
 	public void BustingAPieceRunsItsBounties()
 	{
@@ -397,7 +397,7 @@ public class RunTests : Harness
 	}
 	#endregion
 
-	#region J22 score
+	#region score
 	[Fact]
 	public void ScoreShowsOnTheHudAndANewHighScoreIsKept()
 	{
@@ -443,7 +443,7 @@ public class RunTests : Harness
 	}
 	#endregion
 
-	#region J23 damage and death
+	#region damage and death
 	[Fact]
 	public void HitsLowerHealthUntilKovoDiesAndRestartRespawnsHim()
 	{
@@ -516,7 +516,7 @@ public class RunTests : Harness
 	}
 	#endregion
 
-	#region J24 zones
+	#region zones
 	[Fact]
 	public void ZonesActWhenKovoEntersStaysAndLeaves()
 	{
@@ -550,7 +550,7 @@ public class RunTests : Harness
 	}
 	#endregion
 
-	#region J25 music
+	#region music
 	[Fact]
 	public void StemsFollowTheScoreCuesAtTheMusicVolume()
 	{

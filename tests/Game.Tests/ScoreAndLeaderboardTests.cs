@@ -4,7 +4,7 @@ using TGIAPI;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 12: the score screen after a death and the leaderboards (J29-J30).</summary>
+/// <summary>The score screen after a death and the leaderboards.</summary>
 public class ScoreAndLeaderboardTests : Harness
 {
 	public ScoreAndLeaderboardTests()
@@ -161,7 +161,7 @@ public class ScoreAndLeaderboardTests : Harness
 
 	static bool Opened() { return FramesUntil(() => DialogPanel.Contains<ScoreScreen>(), 120); }
 
-	#region J29 score screen
+	#region score screen
 	[Fact]
 	public void SurvivalDeathShowsTheRunsResultsAndPitchesTheFullGame()
 	{
@@ -281,7 +281,7 @@ public class ScoreAndLeaderboardTests : Harness
 	}
 	#endregion
 
-	#region J30 leaderboards
+	#region leaderboards
 	[Theory]
 	[InlineData(0, true)]
 	[InlineData(5000, false)]

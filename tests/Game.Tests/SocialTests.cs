@@ -4,7 +4,7 @@ using TGIAPI;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 13: social link and Bust-A-Friend (J31-J34), on several accounts on the back-end stand-in.</summary>
+/// <summary>Social link and Bust-A-Friend, on several accounts on the back-end stand-in.</summary>
 public class SocialTests : Harness
 {
 	const string PASSWORD = "secret1";
@@ -125,7 +125,7 @@ public class SocialTests : Harness
 	}
 	#endregion
 
-	#region J31 link and unlink
+	#region link and unlink
 	[Fact]
 	public void SocialButtonLinksInWebViewFetchesFriendsAndUnlinks()
 	{
@@ -186,7 +186,7 @@ public class SocialTests : Harness
 	}
 	#endregion
 
-	#region J32 pick a friend
+	#region pick a friend
 	[Fact]
 	public void SelectFriendScreenFindsFriendsByNameAndSelectsOne()
 	{
@@ -235,7 +235,7 @@ public class SocialTests : Harness
 	}
 	#endregion
 
-	#region J33 challenge inbox
+	#region challenge inbox
 	BustAFriendScreen inbox;
 	UIInput inboxSearch;
 
@@ -318,7 +318,7 @@ public class SocialTests : Harness
 	}
 	#endregion
 
-	#region J34 challenge friends, taunt, score cards
+	#region challenge friends, taunt, score cards
 	ChallengeWinForm winForm;
 	UIInput taunt;
 

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 6 (J1): the update check in the first scene (Patcher) into the main menu.
+/// The update check in the first scene (Patcher) into the main menu.
 /// </summary>
 public class StartTests : Harness
 {
@@ -85,7 +85,7 @@ public class StartTests : Harness
 }
 
 /// <summary>
-/// Issue 7 (J2-J6): profile and globals on disk, the settings dialog, language, mute and quit.
+/// Profile and globals on disk, the settings dialog, language, mute and quit.
 /// </summary>
 public class ProfileTests : Harness
 {
@@ -119,7 +119,7 @@ public class ProfileTests : Harness
 			Set(typeof(Profile), name, null);
 	}
 
-	#region J2 profile and globals on disk
+	#region profile and globals on disk
 	[Fact]
 	public void ProfileAndGlobals_SavedByLevelChange_ReadBackFromDisk()
 	{
@@ -197,7 +197,7 @@ public class ProfileTests : Harness
 	}
 	#endregion
 
-	#region J3 settings
+	#region settings
 	static T Widget<T>(GameObject dialog, string name, string function) where T : Component
 	{
 		return Add<T>(Make(name, dialog), "eventReceiver", dialog, "functionName", function);
@@ -265,7 +265,7 @@ public class ProfileTests : Harness
 	}
 	#endregion
 
-	#region J4 language
+	#region language
 	static UILabel Label(string key, UIFont font)
 	{
 		GameObject go = Make(key);
@@ -324,7 +324,7 @@ public class ProfileTests : Harness
 	}
 	#endregion
 
-	#region J5 mute, J6 quit
+	#region mute, quit
 	[Fact]
 	public void MuteButton_TogglesMute_VolumeAndLabel()
 	{
