@@ -148,15 +148,15 @@ public class InputForm : DialogPanelWithFadeout
 		bool notEmpty = !string.IsNullOrEmpty (confirmationText);
 		// True means a mismatch; an empty confirmation is not reported here and is left to the
 		// empty check.
-		bool isMatch = notEmpty && inputs[pIndex].text != confirmationText;
-		string text = isMatch ? "UI_MAINMENU_DOESNOTMATCH" : noEntry;
+		bool mismatch = notEmpty && inputs[pIndex].text != confirmationText;
+		string text = mismatch ? "UI_MAINMENU_DOESNOTMATCH" : noEntry;
 		error.text = Localizer.GiveText (text);
-		if (isMatch)
+		if (mismatch)
 		{
 			inputs[pConfirmationIndex].text = string.Empty;
 			error.enabled = true;
 		}
-		return isMatch;
+		return mismatch;
 	}
 	
 	protected bool CheckUsername (int pIndex)
@@ -178,12 +178,12 @@ public class InputForm : DialogPanelWithFadeout
 		UILabel error = errors[pIndex];
 		bool notEmpty = !string.IsNullOrEmpty(email);
 		// True means an entered address is invalid; an empty one returns false.
-		bool valid = notEmpty && ValidateEmail (email);
-		string text = valid ? "UI_MAINMENU_INVALIDEMAIL" : "UI_MAINMENU_NOEMAIL";
+		bool invalid = notEmpty && ValidateEmail (email);
+		string text = invalid ? "UI_MAINMENU_INVALIDEMAIL" : "UI_MAINMENU_NOEMAIL";
 		error.text = Localizer.GiveText (text);
-		if (valid && !error.enabled)
+		if (invalid && !error.enabled)
 			error.enabled = true;
-		return valid;
+		return invalid;
 	}
 	
 	protected bool CheckPassword(int pIndex)
@@ -192,12 +192,12 @@ public class InputForm : DialogPanelWithFadeout
 		UILabel error = errors[pIndex];
 		bool notEmpty = length != 0;
 		// Lengths 1 to 4 and over 42 are errors, so 5 to 42 characters pass.
-		bool valid = notEmpty && (length < 5 || length > 42);
-		string text = valid ? "UI_MAINMENU_INVALIDPASSWORD" : "UI_MAINMENU_NOPASSWORD";
+		bool invalid = notEmpty && (length < 5 || length > 42);
+		string text = invalid ? "UI_MAINMENU_INVALIDPASSWORD" : "UI_MAINMENU_NOPASSWORD";
 		error.text = Localizer.GiveText (text);
-		if (valid && !error.enabled)
+		if (invalid && !error.enabled)
 			error.enabled = true;
-		return valid;
+		return invalid;
 	}
 	// - - - 
 	

@@ -122,10 +122,10 @@ public class UpdateAccountForm : InputForm
         string cPass = currentPasswordInput.text;
         bool wrongPassword = cPass != Profile.current.thePlayer.password;
 
-        string nget = !string.IsNullOrEmpty(cPass) && wrongPassword ?
+        string text = !string.IsNullOrEmpty(cPass) && wrongPassword ?
                           "UI_MAINMENU_INVALIDPASSWORD" : "UI_MAINMENU_NOPASSWORD";
 
-        currentPasswordError.text = Localizer.GiveText(nget);
+        currentPasswordError.text = Localizer.GiveText(text);
 
         if(wrongPassword)
         {
