@@ -85,13 +85,13 @@ public static class Localizer
 		string key = string.Empty;
 		switch (pValue)
 		{
-			case 0:
+			case Difficulty.Easy:
 				key = "DIFFICULTY_EASY";
 				break;
-			case 1:
+			case Difficulty.Hard:
 				key = "DIFFICULTY_HARD";
 				break;
-			case 2:
+			case Difficulty.Insane:
 				key = "DIFFICULTY_INSANE";
 				break;
 			default:

@@ -254,11 +254,11 @@ public class LevelData {
 		this.score = new LevelData.Score();
 		this.questScore = new LevelData.Score();
 
-		playCountByMode = new int[3];
+		playCountByMode = new int[(int)GameMode.ModeCount];
 		for (int i = 0; i < playCountByMode.Length; i++) {
 			playCountByMode[i] = 0;
 		} 
-		runCountByMode = new int[3];
+		runCountByMode = new int[(int)GameMode.ModeCount];
 		for (int i = 0; i < runCountByMode.Length; i++) {
 			runCountByMode[i] = 0;
 		} 

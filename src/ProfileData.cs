@@ -62,7 +62,7 @@ public class ProfileData
 			return mDifficulty;
 		}
 		set {
-			mDifficulty = Mathf.Clamp(value, 0, 2);
+			mDifficulty = Mathf.Clamp(value, Difficulty.Easy, Difficulty.Insane);
 		}
 	}
 	
