@@ -47,23 +47,23 @@ public class KovoCollision : KovoBehaviour
             // changes which handler runs.
             switch ( inCollider.gameObject.layer )
             {
-                case 8:
+                case GlobalConstants.LAYER_DESTRUCT:
                     HandleDestruct( inCollider.GetComponent<BustHandler>() );
                     break;
 
-                case 9:
+                case GlobalConstants.LAYER_INDEST:
                     HandleIndest( inCollider.GetComponent<BustHandler>() );
                     break;
 
-                case 11:
+                case GlobalConstants.LAYER_POWERUP:
                     HandlePowerup( inCollider.GetComponent<BustHandler>() );
                     break;
 
-                case 12:
+                case GlobalConstants.LAYER_AMBIENTSOUND:
                     HandleAmbientSound( inCollider );
                     break;
 
-                case 16:
+                case GlobalConstants.LAYER_ZONE:
                     ZoneEnter( inCollider.GetComponent<ZoneHandler>() );
                     break;
             }
@@ -80,7 +80,7 @@ public class KovoCollision : KovoBehaviour
         {
             switch (inCollider.gameObject.layer)
             {
-                case 16:
+                case GlobalConstants.LAYER_ZONE:
                     ZoneExit(inCollider.GetComponent<ZoneHandler>());
                     break;
             }
