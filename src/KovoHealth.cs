@@ -133,11 +133,11 @@ public class KovoHealth : KovoBehaviour
         // refills to the new max.
         switch (Profile.current.difficulty)
         {
-            case 2:
+            case Difficulty.Insane:
                 max = 50;
                 isHardcore = true;
                 break;
-            case 1:
+            case Difficulty.Hard:
                 max = 100;
                 isHardcore = false;
                 break;

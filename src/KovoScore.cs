@@ -153,8 +153,8 @@ public class KovoScore : KovoBehaviour
 		
 		switch (profile.difficulty)
 		{
-			case 0: difficultyMultiplier = SCORE_MULTIPLIER_EASY; break;
-			case 1: difficultyMultiplier = SCORE_MULTIPLIER_HARD; break;
+			case Difficulty.Easy: difficultyMultiplier = SCORE_MULTIPLIER_EASY; break;
+			case Difficulty.Hard: difficultyMultiplier = SCORE_MULTIPLIER_HARD; break;
             default: difficultyMultiplier = SCORE_MULTIPLIER_INSANE; break;
 		}
 		
