@@ -140,7 +140,7 @@ public class KovoJump : KovoBehaviour
 			// Air-time achievements are reported once per newly completed whole second in the air.
 			int airSeconds = Mathf.FloorToInt(airTime);
 			if (airSeconds > lastAirSeconds)
-				CheevoManager.AddPoints(CheevoType.AirTime, Mathf.FloorToInt(airSeconds));
+				CheevoManager.AddPoints(CheevoType.AirTime, airSeconds);
 			lastAirSeconds = airSeconds;
 		}
         else
@@ -262,8 +262,7 @@ public class KovoJump : KovoBehaviour
 		
 		// try a spherecast in front
 		ray = new Ray(origin + Vector3.forward*KovoFinder.instance.kovoRush.actualSpeed*Time.deltaTime, inDirection);
-		bool result = Physics.SphereCast(ray, radius, distance, 8192);
-		return result;
+		return Physics.SphereCast(ray, radius, distance, 8192);
     }
     #endregion
 
