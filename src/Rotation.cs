@@ -15,8 +15,8 @@ public class Rotation : MonoBehaviour
 	{
 		// One revolution is 2π radians, so a value of 1 turns the object once per second; the
 		// result is the angle for this frame.
-		float radiansPerSecond = Time.deltaTime * 2.0f * Mathf.PI * revolutionPerSecond;
+		float radiansThisFrame = Time.deltaTime * 2.0f * Mathf.PI * revolutionPerSecond;
 		
-		transform.RotateAroundLocal(axis, radiansPerSecond);
+		transform.RotateAroundLocal(axis, radiansThisFrame);
 	}
 }
