@@ -15,10 +15,10 @@ public class HUD : MonoBehaviour
 	void Awake()
 	{
 		// Needs the player object from KovoFinder to exist before this Awake.
-		var temp = KovoFinder.instance.kovo;
-		kovoDistanceMilestones = temp.GetComponent<KovoDistanceMilestones>();
-		kovoHealth = temp.GetComponent<KovoHealth>();
-		kovoRush = temp.GetComponent<KovoRush>();
+		var kovo = KovoFinder.instance.kovo;
+		kovoDistanceMilestones = kovo.GetComponent<KovoDistanceMilestones>();
+		kovoHealth = kovo.GetComponent<KovoHealth>();
+		kovoRush = kovo.GetComponent<KovoRush>();
 	}
 
 	void Update()

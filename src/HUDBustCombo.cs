@@ -18,7 +18,7 @@ public class HUDBustCombo : HUDLabelAnimated<HUDBustCombo>
 
     float hangTime;
     int degreeOfAwesome;
-    float lastpValue;
+    float lastComboValue;
 	
     /// <summary>
     /// The formatter must be set before base.Awake, since HUDLabel.Awake throws when it is null.
@@ -54,8 +54,8 @@ public class HUDBustCombo : HUDLabelAnimated<HUDBustCombo>
         }
         // A falling value means the combo ended; the last value is shown once more and a particle
         // burst follows the bounce.
-        if (pValue < lastpValue) StartCoroutine(Explosion());
-        lastpValue = pValue;
+        if (pValue < lastComboValue) StartCoroutine(Explosion());
+        lastComboValue = pValue;
     }
 
     void DisplayCombo(float comboValue)
@@ -70,8 +70,8 @@ public class HUDBustCombo : HUDLabelAnimated<HUDBustCombo>
 
     IEnumerator Explosion()
     {
-        degreeOfAwesome = GetDegree(lastpValue);
-        DisplayCombo(lastpValue);
+        degreeOfAwesome = GetDegree(lastComboValue);
+        DisplayCombo(lastComboValue);
         hangTime = BOUNCETIME;
         yield return new WaitForSeconds(BOUNCETIME);
         KovoFinder.instance.particleRoot.PlayParticle(5050, DDRFeedback.transform.position, Vector3.zero, Quaternion.identity);
@@ -90,17 +90,17 @@ public class HUDBustCombo : HUDLabelAnimated<HUDBustCombo>
     /// </summary>
     static int GetDegree(float pValue)
     {
-        int temp = 0;
-        if (pValue < 90f) temp = (int)pValue / 10;
-        else if (pValue >= 90f && pValue < 150f) temp = 9;
-        else if (pValue >= 150f && pValue < 250f) temp = 10;
-        else if (pValue >= 250f && pValue < 600f) temp = 11;
-        else if (pValue >= 600f && pValue < 666f) temp = 12;
-        else if (pValue >= 666f && pValue < 667f) temp = 13;
-        else if (pValue >= 667f && pValue < 800) temp = 12;
-        else if (pValue >= 800 && pValue < 850) temp = 14;
-        else if (pValue >= 850) temp = 15;
-        else temp = 8;
-        return temp;
+        int degree = 0;
+        if (pValue < 90f) degree = (int)pValue / 10;
+        else if (pValue >= 90f && pValue < 150f) degree = 9;
+        else if (pValue >= 150f && pValue < 250f) degree = 10;
+        else if (pValue >= 250f && pValue < 600f) degree = 11;
+        else if (pValue >= 600f && pValue < 666f) degree = 12;
+        else if (pValue >= 666f && pValue < 667f) degree = 13;
+        else if (pValue >= 667f && pValue < 800) degree = 12;
+        else if (pValue >= 800 && pValue < 850) degree = 14;
+        else if (pValue >= 850) degree = 15;
+        else degree = 8;
+        return degree;
     }
 }

@@ -47,8 +47,8 @@ public class HUDLabelAnimated<TagType> : HUDLabel<TagType>
         // Gaussian bump over progress 0..1: 1 at 0.5, about 0.54 at both ends, so the effect never
         // fully returns to startScale.
         float x = timeTrigger.progress;
-        float temp = -Mathf.Pow(x - 0.5f, 2f) / 0.4f;
-        return Mathf.Pow(EULERS_NUMBER, temp);
+        float exponent = -Mathf.Pow(x - 0.5f, 2f) / 0.4f;
+        return Mathf.Pow(EULERS_NUMBER, exponent);
     }
 
     protected virtual void Effect(float pTimeElapsed)

@@ -48,18 +48,18 @@ public class KovoMovement : KovoBehaviour {
             // floor, ceiling or side and is ignored here.
             if(Mathf.Abs(hit.normal.y) < 0.9f && Mathf.Abs(hit.normal.x) < 0.9f) {
                 displaced = collider.bounds.center;
-                Collider t = hit.collider;
+                Collider wall = hit.collider;
                 if(kovoJump.isFlipped) {
                     // Within 0.9174312 of the surface the player is lifted onto it (0.2 beyond the
                     // edge) rather than killed; deeper hits deal 1000 wall damage.
-                    if(displaced.y < t.bounds.min.y + 0.9174312f) {
-                        displaced.y = t.bounds.min.y - 0.2f;
+                    if(displaced.y < wall.bounds.min.y + 0.9174312f) {
+                        displaced.y = wall.bounds.min.y - 0.2f;
                     } else {
                         KovoFinder.instance.kovoHealth.TakeDamage(1000, DamageType.Wall, DamageSubType.Impact);
                     }
                 } else {
-                    if(displaced.y > t.bounds.max.y - 0.9174312f) {
-                        displaced.y = t.bounds.max.y + 0.2f;
+                    if(displaced.y > wall.bounds.max.y - 0.9174312f) {
+                        displaced.y = wall.bounds.max.y + 0.2f;
                     } else {
                         KovoFinder.instance.kovoHealth.TakeDamage(1000, DamageType.Wall, DamageSubType.Impact);
                     }

@@ -150,20 +150,20 @@ public class KovoRush : KovoBehaviour {
         }
         alphaTime = ALPHA_DURATION;
     }
-    public void AddBonusSpeed(Object O, float inAmount) {
-        if(!bonusSpeedSources.Contains(O)) {
+    public void AddBonusSpeed(Object source, float inAmount) {
+        if(!bonusSpeedSources.Contains(source)) {
             bonusSpeed += inAmount;
-            bonusSpeedSources.Add(O);
+            bonusSpeedSources.Add(source);
         } else {
-            Debug.LogWarning("Duplicate bonus speed add", O);
+            Debug.LogWarning("Duplicate bonus speed add", source);
         }
     }
-    public void RemoveBonusSpeed(Object O, float inAmount) {
+    public void RemoveBonusSpeed(Object source, float inAmount) {
         // Removal must pass the same amount that was added, or bonusSpeed drifts.
-        if(bonusSpeedSources.Remove(O)) {
+        if(bonusSpeedSources.Remove(source)) {
             bonusSpeed -= inAmount;
         } else {
-            Debug.LogWarning("Duplicate bonus speed remove", O);
+            Debug.LogWarning("Duplicate bonus speed remove", source);
         }
     }
     public void SetAccelerationMode(AccelerationMode inMode) {
