@@ -63,7 +63,7 @@ public class BustAFriendEntry : ScrollEntry
 		
 		LevelType world = (LevelType)challenge.world;
 		worldLabel.text = Localizer.FormatLevel (world);
-		float score = (float)challenge.score;
+		float score = challenge.score;
 		scoreLabel.text = Localizer.FormatScore (score);
 		difficultyLabel.text = Localizer.FormatDifficulty (challenge.difficulty);
 		tauntLabel.text = GetTaunt (challenge.brag);
@@ -121,7 +121,7 @@ public class BustAFriendEntry : ScrollEntry
 			// The selected friend list is reset so only the challenger is compared against during
 			// the level.
 			BustAFriendManager.ClearSelectedFriends();
-			BustAFriendManager.AddSelectedFriend(challenge.fromuser, (float)challenge.score);
+			BustAFriendManager.AddSelectedFriend(challenge.fromuser, challenge.score);
 			// The level is played at the challenge's difficulty, overwriting the player's own
 			// setting.
 			Profile.current.difficulty = challenge.difficulty;

@@ -111,7 +111,7 @@ public class ChallengeFriendsEntry : MonoBehaviour
         
         // Only the challenge sender is selected, with their score as the target.
         BustAFriendManager.ClearSelectedFriends();
-        BustAFriendManager.AddSelectedFriend(challenge.fromuser, (float)challenge.score);
+        BustAFriendManager.AddSelectedFriend(challenge.fromuser, challenge.score);
 
         BustAFriendManager.UpdateChallenges(StartCoroutine, challenge.GUID);
 

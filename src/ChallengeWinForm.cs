@@ -34,7 +34,7 @@ public class ChallengeWinForm : ChallengeForm
         }
 
         string iMessage = Localizer.GiveText("UI_HUD_INVALIDTAUNT", null);
-        ((UILabel)errors[0]).text = Localizer.ReplaceTokens(iMessage, "`x", 70);
+        errors[0].text = Localizer.ReplaceTokens(iMessage, "`x", 70);
     }
 
     /// <summary>
@@ -50,7 +50,7 @@ public class ChallengeWinForm : ChallengeForm
 
         ClearErrors();
 
-        UILabel iError = errors[0] as UILabel;
+        UILabel iError = errors[0];
         string iTaunt = inputs[0].text;
 
         bool iInvalid = string.IsNullOrEmpty(iTaunt) || BustAFriendManager.IsTauntLengthLong(iTaunt);
