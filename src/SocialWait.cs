@@ -30,7 +30,7 @@ public class SocialWait : WaitPanel<SocialWait.Key, SocialState, SocialWidget, S
     }
 
     static LORDATIXResponseDelegate responseDel;
-    static WaitPanel<SocialWait.Key, SocialState, SocialWidget, SocialWait>.StateEndDelegate endDel;
+    static StateEndDelegate endDel;
     // Whether the friend request now running is the persist retry.
     static bool persisted;
 
@@ -70,10 +70,10 @@ public class SocialWait : WaitPanel<SocialWait.Key, SocialState, SocialWidget, S
     /// the caller is notified.
     /// </summary>
     public static void GetTokens(LORDATIXResponseDelegate response = null,
-                            WaitPanel<SocialWait.Key, SocialState, SocialWidget, SocialWait>.StateEndDelegate end = null)
+                            StateEndDelegate end = null)
     {
         singleton.Activate(Key.TokenTimeout, end);
-        singleton.StartCoroutine(TGIAPI.instance.GetTokens((LORDATIXResponseDelegate)Delegate.Combine(new LORDATIXResponseDelegate(ConfirmTokens), response)));
+        singleton.StartCoroutine(TGIAPI.instance.GetTokens(ConfirmTokens + response));
     }
 
     static void ConfirmTokens(object pObject)
@@ -159,7 +159,7 @@ public class SocialWait : WaitPanel<SocialWait.Key, SocialState, SocialWidget, S
                                      StateEndDelegate pEnd = null)
     {
         singleton.Activate(Key.UnlinkTimeout, pEnd);
-        singleton.StartCoroutine(TGIAPI.instance.PostUnlinkSocialService((LORDATIXResponseDelegate)Delegate.Combine(new LORDATIXResponseDelegate(ConfirmUnlink), pResponse), pService));
+        singleton.StartCoroutine(TGIAPI.instance.PostUnlinkSocialService(ConfirmUnlink + pResponse, pService));
     }
 
     static void ConfirmUnlink(object pObject)
