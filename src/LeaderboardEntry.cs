@@ -47,11 +47,11 @@ public class LeaderboardEntry : ScrollEntry
 		TGIAPI.PlayerInfo info = Profile.current.thePlayer;
 		string userID = pData.user_ID.ToString ();
 		// Compares as strings because the profile stores the id as text.
-		bool compare = userID == info.userID;
+		bool isPlayer = userID == info.userID;
 		
 		rank.text = string.Format("#{0}", pRank);
 		score.text = Localizer.FormatScore (pData.score_value);
-		highlight.alpha = compare ? 1 : 0;
+		highlight.alpha = isPlayer ? 1 : 0;
 		if (difficulty != null)
 			difficulty.text = Localizer.FormatDifficulty (pData.score_difficulty_level);
 		// Global boards use the server username and default picture; friend boards use local
@@ -63,7 +63,7 @@ public class LeaderboardEntry : ScrollEntry
 		}
 		else
 		{
-			if (compare)
+			if (isPlayer)
 			{
 				name.text = info.firstname + " " + info.lastname;
 				image.material = defaultMaterial;

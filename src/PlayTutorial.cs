@@ -175,10 +175,10 @@ public class PlayTutorial : DialogPanelWithFadeout {
 
 			// Stays paused if the tutorial runs or a PauseMenu dialog is open. Pausing sets
 			// timeScale 0, shows the cursor and disables pause menu input.
-			bool t=pValue || DialogPanel.Contains<PauseMenu>();
-			Time.timeScale=t?0:1;
-			Screen.showCursor=t;
-			pauseMenu.enabled=!t;
+			bool paused=pValue || DialogPanel.Contains<PauseMenu>();
+			Time.timeScale=paused?0:1;
+			Screen.showCursor=paused;
+			pauseMenu.enabled=!paused;
 		}
 		isRunningTutorial=pValue;
 		
@@ -245,8 +245,8 @@ public class PlayTutorial : DialogPanelWithFadeout {
 
 	private void SetLabel(UILabel pLabel,string pTextBase,int pIndex)
 	{
-		string t = videoNames[mySequence[pIndex]];
-		string v = Localizer.ReplaceTokens(pTextBase,"`x",t);
+		string videoName = videoNames[mySequence[pIndex]];
+		string v = Localizer.ReplaceTokens(pTextBase,"`x",videoName);
 		pLabel.text=v;
 	}
 	

@@ -10,12 +10,12 @@ public class ScrollablePopupList : MonoBehaviour {
 	
 	void Update () {
 		if (popupList.isOpen) {
-			float num = Input.GetAxis ("Mouse ScrollWheel");
+			float wheel = Input.GetAxis ("Mouse ScrollWheel");
 			// Scrolling down selects downward and scrolling up selects upward. Zero input does
 			// nothing.
-			if (num < 0) {
+			if (wheel < 0) {
 				popupList.SelectDown();
-			} else if(num > 0) {
+			} else if(wheel > 0) {
 				popupList.SelectUp();
 			}
 		}

@@ -52,8 +52,8 @@ public class SelectFriendScreen : ScrollScreen<SelectFriendEntry> {
 		List<TGIAPI.Friend> friends = BustAFriendManager.instance.friends;
 		friendTree = new StringPermutationTree<TGIAPI.Friend>();
 		for (int i = 0; i < friends.Count; i++) {
-			TGIAPI.Friend temp = friends[i];
-			friendTree.Add(temp.Name, temp, false);
+			TGIAPI.Friend friend = friends[i];
+			friendTree.Add(friend.Name, friend, false);
 		}
 	}
 
@@ -76,10 +76,10 @@ public class SelectFriendScreen : ScrollScreen<SelectFriendEntry> {
 		int row = pIndex/columnCount;
 		int col = pIndex%columnCount;
 		
-		float pY = -row * rowSpacing;
-		float pX = col * columnSpacing;
+		float y = -row * rowSpacing;
+		float x = col * columnSpacing;
 		
-		return new Vector3(pX, pY, -1.0f);
+		return new Vector3(x, y, -1.0f);
 	}
 
 	public override void Activate(bool pValue) {

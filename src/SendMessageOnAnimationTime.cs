@@ -27,9 +27,9 @@ public class SendMessageOnAnimationTime : SendMessageToTargets {
 	static string GetIndividualKey(string pKey) {
 		if (!mCountMap.ContainsKey(pKey))
 			mCountMap.Add(pKey, 0);
-		int num = mCountMap[pKey];
+		int count = mCountMap[pKey];
 		mCountMap[pKey]++;
-		return pKey + num;
+		return pKey + count;
 	}
 
 	/// <summary>
