@@ -36,33 +36,33 @@ public class SocialWait : WaitPanel<SocialWait.Key, SocialState, SocialWidget, S
 
     static SocialWait()
     {
-        // STATE_1 gives a request step 10 seconds, then shows its timeout step for 1 second;
-        // STATE_2 shows a single result step for 1 second.
-        float[] STATE_1 = new float[] {10.0f, 1.0f};
-        float[] STATE_2 = new float[] {1.0f};
+        // timeoutDurations gives a request step 10 seconds, then shows its timeout step for 1
+        // second; telegraphDurations shows a single result step for 1 second.
+        float[] timeoutDurations = new float[] {10.0f, 1.0f};
+        float[] telegraphDurations = new float[] {1.0f};
 
         // Interrupt() passes this state straight to the linked widgets, bypassing the step table.
         interruptState = SocialState.Interrupt;
 
-        mStates.Add(Key.TokenTimeout, new StateData(STATE_1, new SocialState[] {SocialState.TokensRequest,
-                                                                              SocialState.Timeout}));
-        mStates.Add(Key.TokenSuccess, new StateData(STATE_2, new SocialState[] {SocialState.TokensSuccess}));
-        mStates.Add(Key.TokenFailure, new StateData(STATE_2, new SocialState[] {SocialState.TokensFailure}));
+        mStates.Add(Key.TokenTimeout, new StateData(timeoutDurations, new SocialState[] {SocialState.TokensRequest,
+                                                                                         SocialState.Timeout}));
+        mStates.Add(Key.TokenSuccess, new StateData(telegraphDurations, new SocialState[] {SocialState.TokensSuccess}));
+        mStates.Add(Key.TokenFailure, new StateData(telegraphDurations, new SocialState[] {SocialState.TokensFailure}));
 
-        mStates.Add(Key.FriendTimeout, new StateData(STATE_1, new SocialState[] {SocialState.FriendsRequest,
-                                                                               SocialState.Timeout}));
-        mStates.Add(Key.FriendSuccess, new StateData(STATE_2, new SocialState[] {SocialState.FriendsSuccess}));
-        mStates.Add(Key.FriendFailure, new StateData(STATE_2, new SocialState[] {SocialState.FriendsFailure}));
+        mStates.Add(Key.FriendTimeout, new StateData(timeoutDurations, new SocialState[] {SocialState.FriendsRequest,
+                                                                                          SocialState.Timeout}));
+        mStates.Add(Key.FriendSuccess, new StateData(telegraphDurations, new SocialState[] {SocialState.FriendsSuccess}));
+        mStates.Add(Key.FriendFailure, new StateData(telegraphDurations, new SocialState[] {SocialState.FriendsFailure}));
 
         // PersistTimeout replaces Timeout here so that OnStateChange can catch it and retry the
         // friend fetch.
-        mStates.Add(Key.PersistTimeout, new StateData(STATE_1, new SocialState[] {SocialState.PersistRequest,
-                                                                                 SocialState.PersistTimeout}));
+        mStates.Add(Key.PersistTimeout, new StateData(timeoutDurations, new SocialState[] {SocialState.PersistRequest,
+                                                                                           SocialState.PersistTimeout}));
 
-        mStates.Add(Key.UnlinkTimeout, new StateData(STATE_1, new SocialState[] {SocialState.UnlinkRequest,
-                                                                              SocialState.Timeout}));
-        mStates.Add(Key.UnlinkSuccess, new StateData(STATE_2, new SocialState[] {SocialState.UnlinkSuccess}));
-        mStates.Add(Key.UnlinkFailure, new StateData(STATE_2, new SocialState[] {SocialState.UnlinkFailure}));
+        mStates.Add(Key.UnlinkTimeout, new StateData(timeoutDurations, new SocialState[] {SocialState.UnlinkRequest,
+                                                                                          SocialState.Timeout}));
+        mStates.Add(Key.UnlinkSuccess, new StateData(telegraphDurations, new SocialState[] {SocialState.UnlinkSuccess}));
+        mStates.Add(Key.UnlinkFailure, new StateData(telegraphDurations, new SocialState[] {SocialState.UnlinkFailure}));
     }
 
     /// <summary>
@@ -100,11 +100,11 @@ public class SocialWait : WaitPanel<SocialWait.Key, SocialState, SocialWidget, S
     /// </summary>
     static void TokensResponse(object pObject)
     {
-        TGIAPI.ResponseObject pResponse = pObject as TGIAPI.ResponseObject;
-        if(pResponse == null)
+        TGIAPI.ResponseObject response = pObject as TGIAPI.ResponseObject;
+        if(response == null)
             return;
 
-        if(pResponse.success)
+        if(response.success)
         {
             singleton.Activate(Key.TokenSuccess);
             // Friends are fetched only when some network is linked, since GetFriends throws
@@ -175,17 +175,17 @@ public class SocialWait : WaitPanel<SocialWait.Key, SocialState, SocialWidget, S
                         SocialWait.Key pFailure,
                         object pObject)
     {
-        TGIAPI.ResponseObject pResponse = pObject as TGIAPI.ResponseObject;
-        if(pResponse == null)
+        TGIAPI.ResponseObject response = pObject as TGIAPI.ResponseObject;
+        if(response == null)
             return;
 
-        if(pResponse.success)
+        if(response.success)
         {
             singleton.Activate(pSuccess);
         }
         else
         {
-            LinkedWait<SocialState, SocialWidget>.errorCodes = pResponse.errors.Keys;
+            LinkedWait<SocialState, SocialWidget>.errorCodes = response.errors.Keys;
             singleton.Activate(pFailure);
         }
     }
