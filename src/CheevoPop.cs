@@ -7,7 +7,7 @@ public class CheevoPop : MonoBehaviour {
     GameObject myWindow;
     [SerializeField]
     public float goal = -0.55f;
-    GameObject g;
+    GameObject popup;
     GameObject gPar;
     bool lerpCheevo;
     float timer = 0;
@@ -53,27 +53,27 @@ public class CheevoPop : MonoBehaviour {
     }
     
     public void Pop(Cheevo inCheevo){
-        g = instance.transform.gameObject;
-        if (g.audio != null)
-        g.audio.Play();
+        popup = instance.transform.gameObject;
+        if (popup.audio != null)
+        popup.audio.Play();
         else Debug.Log ("that audio is nuuuuull");
         // Replaces the parent created in Init; throws if no object with this name exists in the
         // scene.
         gPar = GameObject.Find("AchievementPopup Panel");
-        g.transform.parent = gPar.transform;
+        popup.transform.parent = gPar.transform;
         // The popup always starts from the same off-screen x and slides to goal; Invoker later
         // slides it away.
         gPar.transform.localPosition = new Vector3(0.85f, 0.24f, 0);
         startVec = gPar.transform.localPosition;
         
-        var title = g.transform.FindChild("Title").GetComponent<UILabel>();
-        var desc = g.transform.FindChild("Desc").GetComponent<UILabel>();
+        var title = popup.transform.FindChild("Title").GetComponent<UILabel>();
+        var desc = popup.transform.FindChild("Desc").GetComponent<UILabel>();
         LocalizedFontSet.Process(title);
         LocalizedFontSet.Process(desc);
         
         title.text = inCheevo.title;
         desc.text = inCheevo.description;        
-        g.transform.FindChild("Texture").GetComponent<UITexture>().material.mainTexture = inCheevo.picture;
+        popup.transform.FindChild("Texture").GetComponent<UITexture>().material.mainTexture = inCheevo.picture;
         goal = -0.45f;
         timer = TIMERCONST;
         lerpCheevo = true;
