@@ -246,8 +246,7 @@ public class PlayTutorial : DialogPanelWithFadeout {
 	private void SetLabel(UILabel pLabel,string pTextBase,int pIndex)
 	{
 		string videoName = videoNames[mySequence[pIndex]];
-		string v = Localizer.ReplaceTokens(pTextBase,"`x",videoName);
-		pLabel.text=v;
+		pLabel.text=Localizer.ReplaceTokens(pTextBase,"`x",videoName);
 	}
 	
 	public void fixcolor(UWKView view)
