@@ -5,7 +5,7 @@ public class QuestSelectScreen : ScrollScreen<QuestSelectEntry> {
 	protected override void Awake() {
 		// Builds enough entries for the largest quest list among the four level types, so any
 		// level fits without new entries.
-		for (int i = 0, count = 4; i < count; i++) {
+		for (int i = 0, count = (int)LevelType.PlayableLevelCount; i < count; i++) {
 			LevelType levelType = (LevelType)i;
 			List<Quest> quests = QuestManager.GetQuestsByLevel(levelType);
 			length = Mathf.Max(length, quests.Count);
