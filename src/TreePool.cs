@@ -134,11 +134,11 @@ public class TreePool : Pool<TreePooledAbstract>
 	{
 		for (int i = 0; i < inCount; i++)
 		{
-			GameObject originalObj = GameObject.Instantiate(inOriginal.gameObject, inOriginal.gameObject.transform.position, inOriginal.gameObject.transform.rotation) as GameObject;
+			GameObject clone = GameObject.Instantiate(inOriginal.gameObject, inOriginal.gameObject.transform.position, inOriginal.gameObject.transform.rotation) as GameObject;
 			
-			originalObj.transform.parent = poolParent;
+			clone.transform.parent = poolParent;
 
-			Add(originalObj.GetComponent<TreePooledAbstract>());
+			Add(clone.GetComponent<TreePooledAbstract>());
 		}
 	}
 }
