@@ -31,8 +31,8 @@ public class BountyDynamiteLong : PickyBounty
 		
 		Vector3 pos = transform.position;
 		
-		float maxZ = (float)(pos.z + maxForward);
-		float minZ = (float)(pos.z - minForward);
+		float maxZ = pos.z + maxForward;
+		float minZ = pos.z - minForward;
 		
 		// Only colliders on layers 8 and 9 are gathered, and only those reaching into the z window
 		// from minForward behind to maxForward ahead of the dynamite.

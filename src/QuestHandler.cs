@@ -78,7 +78,7 @@ public class QuestHandler : KovoBehaviour {
 	#region Quest Interface
 	public bool IsActive(int pQuestID) {
 		foreach (var q in activeQuests) {
-			if((long)q.questID == pQuestID) return true;
+			if(q.questID == pQuestID) return true;
 		}
 		return false;
 	}

@@ -255,7 +255,7 @@ public class TreeBuilder
 			{
 				// Weight rises with the variant digit: variant 0 gets 0.1, variant 9 gets 1.0, so
 				// higher-numbered variants are picked more often.
-				TreeSubchunk tSub = new TreeSubchunk(myRoot, subPoolID, (float) (j + 1) / 10f);
+				TreeSubchunk tSub = new TreeSubchunk(myRoot, subPoolID, (j + 1) / 10f);
 
 				switch(inType)
 				{
@@ -686,7 +686,7 @@ public class TreeBuilder
 
 			if(myRoot.chunkPools.ContainsKey(chunkPoolID))
 			{
-				TreeChunk newChunk = new TreeChunk(myRoot, chunkPoolID, (float) (j + 1) / 10f);
+				TreeChunk newChunk = new TreeChunk(myRoot, chunkPoolID, (j + 1) / 10f);
 
 				switch(inType)
 				{
