@@ -43,8 +43,7 @@ public class TimeTrigger : IgnoreTimeScale
 
         // Fires on the first frame past duration. Disabling first stops repeat triggers until
         // OnStart runs again.
-        bool iTrigger = mTimeElapsed > duration;
-        if (iTrigger)
+        if (mTimeElapsed > duration)
         {
             enabled = false;
             OnTimeTriggered();
