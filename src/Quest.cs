@@ -117,7 +117,7 @@ public class Quest {
   /// </summary>
   public Quest(LevelType pLevel, Type pType, Object pObject,
     int inReqEasy, int inReqMedium, int inReqHard,
-    float inGreed = 1.0f, int inSetID = -256) {
+    float inGreed = 1.0f, int inSetID = TreeRoot.GENERAL_SET) {
     level = pLevel;
     type = pType;
     questObject = pObject;

@@ -171,7 +171,7 @@ public class QuestHandler : KovoBehaviour {
 			if (pick < Mathf.Epsilon) return activeQuests[i].treeSetID;
 		}
 			
-		return -256;
+		return TreeRoot.GENERAL_SET;
 	}
 	
 	public Quest PickNextQuest() {

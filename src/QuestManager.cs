@@ -128,7 +128,7 @@ public static class QuestManager
     {
         // Tutorial quest gets sort key -10 so it is enumerated before every family;
         // GetTutorialQuest expects its id to be 0.
-        AddQuest(new Quest(LevelType.Unknown, Quest.Type.Tutorial, Quest.Object.None, 6, 6, 6, 0f, -256), -10);
+        AddQuest(new Quest(LevelType.Unknown, Quest.Type.Tutorial, Quest.Object.None, 6, 6, 6, 0f, TreeRoot.GENERAL_SET), -10);
         
         // Tier i target base is 5*i+5; difficulty multipliers are 0.5*d+1, so tier 2 gives targets
         // 15, 22 and 30 for easy, medium and hard.
@@ -436,7 +436,7 @@ public static class QuestManager
         else
         {
             questParameters[OPTIONAL_INDEX] = 1f;
-            questParameters[OPTIONAL_INDEX + 1] = -256;
+            questParameters[OPTIONAL_INDEX + 1] = TreeRoot.GENERAL_SET;
         }
 
         for (int i = 0; i < pLimit; i++)

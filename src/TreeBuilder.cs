@@ -239,7 +239,7 @@ public class TreeBuilder
 	}
 
 	// add a specific subchunk
-	public static void AddSubs(TreeChunk inChunk, SubType inType, SubModifier inMod, World inWorld, int inSet = -256)
+	public static void AddSubs(TreeChunk inChunk, SubType inType, SubModifier inMod, World inWorld, int inSet = TreeRoot.GENERAL_SET)
 	{
 
 		// The digit stays in 0..9 so it never carries into the modifier's tens digit; an eleventh
