@@ -91,8 +91,8 @@ public class EndlessHandler : KovoBehaviour
 
 		questHandler = KovoFinder.instance.questHandler;
 
-		if (Profile.current.difficulty == 1) difficultySet = DifficultySet.MEDIUM;
-		else if (Profile.current.difficulty == 2) difficultySet = DifficultySet.HARD;
+		if (Profile.current.difficulty == Difficulty.Hard) difficultySet = DifficultySet.MEDIUM;
+		else if (Profile.current.difficulty == Difficulty.Insane) difficultySet = DifficultySet.HARD;
 		else
 		{
 		    difficultySet = DifficultySet.EASY;

@@ -176,11 +176,11 @@ public class Quest {
   /// </summary>
   public static State StateFromDifficulty(int pDifficulty) {
     switch (pDifficulty) {
-      case 0:
+      case Difficulty.Easy:
         return Quest.State.CompletedEasy;
-      case 1:
+      case Difficulty.Hard:
         return Quest.State.CompletedMedium;
-      case 2:
+      case Difficulty.Insane:
         return Quest.State.CompletedHard;
       default:
         throw new System.Exception("Unknown difficulty value.");
@@ -193,11 +193,11 @@ public class Quest {
   public static int DifficultyFromState(State pState) {
     switch (pState) {
       case State.CompletedEasy:
-        return 0;
+        return Difficulty.Easy;
       case State.CompletedMedium:
-        return 1;
+        return Difficulty.Hard;
       case State.CompletedHard:
-        return 2;
+        return Difficulty.Insane;
       default:
         return -1;
     }
@@ -292,11 +292,11 @@ public class Quest {
 
   public int GetRequiredPointsByDifficulty(int inDifficulty) {
     switch (inDifficulty) {
-      case 0:
+      case Difficulty.Easy:
         return requiredPointsEasy;
-      case 1:
+      case Difficulty.Hard:
         return requiredPointsMedium;
-      case 2:
+      case Difficulty.Insane:
         return requiredPointsHard;
       default:
         throw new System.InvalidOperationException("Unknown difficulty value");
@@ -305,11 +305,11 @@ public class Quest {
 
   public string GetDescriptionByDifficulty(int inDifficulty) {
     switch (inDifficulty) {
-      case 0:
+      case Difficulty.Easy:
         return descriptionEasy;
-      case 1:
+      case Difficulty.Hard:
         return descriptionMedium;
-      case 2:
+      case Difficulty.Insane:
         return descriptionHard;
       default:
         throw new System.InvalidOperationException("Unknown difficulty value");

@@ -521,13 +521,13 @@ public static class QuestManager
         int target = 0;
         switch (pDifficulty)
         {
-            case 0:
+            case Difficulty.Easy:
                 target = Convert.ToInt32(Quest.State.CompletedEasy);
                 break;
-            case 1:
+            case Difficulty.Hard:
                 target = Convert.ToInt32(Quest.State.CompletedMedium);
                 break;
-            case 2:
+            case Difficulty.Insane:
                 target = Convert.ToInt32(Quest.State.CompletedHard);
                 break;
             default:

@@ -26,9 +26,9 @@ public class SymbolDifficulty : Symbol
 	{
         switch(inDifficulty)
 		{
-            case 0:  return(percentEasy);
-            case 1:  return(percentMedium);
-            case 2:  return(percentHard);
+            case Difficulty.Easy: return(percentEasy);
+            case Difficulty.Hard: return(percentMedium);
+            case Difficulty.Insane: return(percentHard);
             default:
 				Debug.LogWarning("SymbolDifficulty doesn't recognize current difficulty!");
 				return(1f);

@@ -124,7 +124,7 @@ public class TreeBuilder
 			// (easy); every other world always gets them.
 			if(mySetWorld != World.MINE){
 				AddChunks(SubType.ONELANE, SubModifier.LEFT, myRoot);
-			}else if(Profile.current.difficulty != 0){
+			}else if(Profile.current.difficulty != Difficulty.Easy){
 				AddChunks(SubType.ONELANE, SubModifier.LEFT, myRoot);
 			}
 			AddChunks(SubType.ONELANE, SubModifier.CENTER, myRoot);
@@ -277,7 +277,7 @@ public class TreeBuilder
 							tSub.Action(delegate(TreeSubchunk c) {c.agent.blackboard.SetFlag(modeTutorial, indexTutorialOver);});
 						}
 						else if(inMod == SubModifier.HARD) {
-							if(Profile.current.difficulty == 0){ // easy
+							if(Profile.current.difficulty == Difficulty.Easy){ // easy
 								tSub.Condition(delegate(TreeSubchunk c){ 
 									// Signal -80 is shared with the assassin sub-chunks, so hard
 									// sub-chunks and assassins keep their spacing from each other
@@ -286,7 +286,7 @@ public class TreeBuilder
 								});
 								tSub.DisabledBefore(startHardSubChunksEasy);
 							} 
-							else if(Profile.current.difficulty == 1){ // medium
+							else if(Profile.current.difficulty == Difficulty.Hard){ // medium
 								tSub.Condition(delegate(TreeSubchunk c){ 
 									return c.agent.blackboard.TimeSinceSignal(-80, c.pendingActivationUnits) > minDistanceHardSubs;
 								});
@@ -729,7 +729,7 @@ public class TreeBuilder
 
 				    case SubType.ONELANE:
 				        if(inWorld != World.MINE){
-				            if(Profile.current.difficulty == 0){ // easy
+				            if(Profile.current.difficulty == Difficulty.Easy){ // easy
 				            	newChunk.DisabledBefore(startOneLaneEasy);
 				            }
 				            else{ // med+
@@ -853,7 +853,7 @@ public class TreeBuilder
 							DelayNonTutorialChunks(newChunk);
 						}
 				        if(inType == SubType.ONELANE){
-				            if(Profile.current.difficulty == 0){ // easy
+				            if(Profile.current.difficulty == Difficulty.Easy){ // easy
 				            	newChunk.DisabledBefore(startOneLaneEasy);
 				            }
 				            else{ // med+
@@ -1405,9 +1405,9 @@ public class TreeBuilder
 	// set up spawn conditions for assasins
 	public static void SetupAssassinSubChunk(TreeSubchunk inSub){
 		// Any difficulty other than 1 or 2 falls back to the easy start (20000).
-		if(Profile.current.difficulty == 1){
+		if(Profile.current.difficulty == Difficulty.Hard){
 			inSub.DisabledBefore(startAssassinsMed);
-		}else if(Profile.current.difficulty == 2){
+		}else if(Profile.current.difficulty == Difficulty.Insane){
 			inSub.DisabledBefore(startAssassinsHard);
 		}else{
 			inSub.DisabledBefore(startAssassinsEasy);
