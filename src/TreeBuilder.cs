@@ -268,7 +268,7 @@ public class TreeBuilder
 								// Blocked once the tutorial flag is 1, which is the value the
 								// action below sets; this makes the tutorial sub-chunk play at
 								// most once per blackboard.
-								return c.agent.blackboard.GetFlag(modeTutorial) == 1f ? false : true;
+								return c.agent.blackboard.GetFlag(modeTutorial) == indexTutorialOver ? false : true;
 							});
 							tSub.DisabledBefore(startTutChunks);
 							// Allowed only in the window from startTutChunks (20) to cutoffTut
